@@ -1,0 +1,96 @@
+using System;
+using System.Text;
+namespace MeldeNex.InfFiles.Core {
+	public sealed class DataConversion {
+		private DataConversion() {
+		}
+
+		/// <summary>
+		/// Turns a typed value into its byte form. Only string data is bounded by theSize; numeric
+		/// types return BitConverter's own length (2, 4, 8 or 1 bytes), whatever theSize is.
+		/// </summary>
+		public static byte[] GetByteArray(int theSize, DataType theType,  DataType theDisplayType, object theValue, bool theUnicode, int theRightShift)
+		{		
+			byte[] theByteArray = new byte[theSize];	
+			// Byte fields shown as strings are written with the string path, matching how
+			// ReadByteType decodes multi-byte byte fields as ASCII text.
+			if (theType.IsA(DT.String) || (theType.IsA(DT.Byte) && theDisplayType.IsA(DT.String)))	{
+				System.Text.StringBuilder stringBuilder = new StringBuilder(theValue.ToString());
+				byte[] theUnicodeByteArray = new byte[2];
+				int index = 0;
+				// index runs ahead of i by one extra step for each character written as two bytes,
+				// so two-byte output fills theSize bytes with only about theSize/2 characters.
+				for (int i = 0; i < theSize;	++i, ++index) {
+					if	(i < stringBuilder.Length) {
+						theUnicodeByteArray = BitConverter.GetBytes(stringBuilder[i]);
+						if	(theUnicode) {
+							theByteArray[index] = theUnicodeByteArray[0];
+						}
+						else {
+							theByteArray[index] = theUnicodeByteArray[0];
+							// Low byte first, as BitConverter gives it on little-endian machines;
+							// the 'A' character becomes 0x41, 0x00.
+							theByteArray[++index] = theUnicodeByteArray[1];	
+						}
+					}
+					else {
+						if (index < theByteArray.Length - 1)
+							theByteArray[index] = 0;
+					}
+				}
+			}
+			else if (theType.IsA(DT.Int16)) {
+				// A boxed int is shifted, then narrowed; a value outside -32768..32767 becomes 0
+				// rather than wrapping.
+				if (theValue is int) {
+					int theInt16Value = (int) theValue;
+					if (theRightShift > 0)
+						theInt16Value  >>= theRightShift;
+					short theShortValue = 0;
+					try {
+						theShortValue = short.Parse(theInt16Value.ToString(System.Globalization.CultureInfo.CurrentCulture),System.Globalization.CultureInfo.CurrentCulture);
+					}
+					catch ( System.ArgumentNullException ) {
+						theShortValue = 0 ;
+					}
+					catch ( System.OverflowException ) {
+						theShortValue = 0 ;
+					}
+
+					theByteArray = BitConverter.GetBytes(theShortValue);
+				}
+				else {
+					// Any other boxed type must be exactly short, or the unbox throws
+					// InvalidCastException.
+					short theShortValue = (short) theValue;
+					theByteArray = BitConverter.GetBytes(theShortValue);
+				}
+			}
+			else if (theType.IsA(DT.Int32)) {
+				int theInt32Value = (int) theValue;
+				if (theRightShift > 0)
+					theInt32Value  >>= theRightShift;
+				theByteArray = BitConverter.GetBytes(theInt32Value);
+
+			}
+			else if (theType.IsA(DT.Single)) {
+				float theFloatValue = (float) theValue;
+				theByteArray = BitConverter.GetBytes(theFloatValue);
+
+			}
+			else if (theType.IsA(DT.Double)) {
+				double theDoubleValue = (double) theValue;
+				theByteArray = BitConverter.GetBytes(theDoubleValue);
+			}
+			else if (theType.IsA(DT.Boolean)) {
+				bool theBooleanValue = (bool) theValue;
+				theByteArray = BitConverter.GetBytes(theBooleanValue);
+			}
+			else if (theType.IsA(DT.Byte) && theDisplayType.IsA(DT.Byte))	{
+				byte theByteValue = (byte) theValue;
+				theByteArray[0] = theByteValue;
+			}
+			return theByteArray;
+		}
+	}
+}
