@@ -40,10 +40,10 @@ namespace MeldeNex.InfFiles.Core {
 				}
 			}
 			else if (theType.IsA(DT.Int16)) {
-				// A boxed int is shifted, then narrowed; a value outside -32768..32767 becomes 0
-				// rather than wrapping.
-				if (theValue is int) {
-					int theInt16Value = (int) theValue;
+				// A boxed byte, short or int is widened, shifted, then narrowed; a value outside
+				// -32768..32767 becomes 0 rather than wrapping.
+				if (theValue is int || theValue is short || theValue is byte) {
+					int theInt16Value = Convert.ToInt32(theValue, System.Globalization.CultureInfo.CurrentCulture);
 					if (theRightShift > 0)
 						theInt16Value  >>= theRightShift;
 					short theShortValue = 0;
@@ -60,14 +60,14 @@ namespace MeldeNex.InfFiles.Core {
 					theByteArray = BitConverter.GetBytes(theShortValue);
 				}
 				else {
-					// Any other boxed type must be exactly short, or the unbox throws
-					// InvalidCastException.
+					// Any other boxed type throws InvalidCastException here.
 					short theShortValue = (short) theValue;
 					theByteArray = BitConverter.GetBytes(theShortValue);
 				}
 			}
 			else if (theType.IsA(DT.Int32)) {
-				int theInt32Value = (int) theValue;
+				// A boxed byte, short or int is widened before the shift.
+				int theInt32Value = Convert.ToInt32(theValue, System.Globalization.CultureInfo.CurrentCulture);
 				if (theRightShift > 0)
 					theInt32Value  >>= theRightShift;
 				theByteArray = BitConverter.GetBytes(theInt32Value);

@@ -442,7 +442,7 @@ namespace MeldeNex.InfFiles.Core {
             string definedRecordArrayElementType = ""; //RecordArrayElementType is populated in either a RecordDefinedArrayElementType element or in a DataType element
             int definedRecordArrayStructuresUsed = 0;
             Field field = null;
-            int fieldOffset = InfHeader.Length;
+            int fieldOffset = theCurrentPosition - theRecord.StartingPoint;
             int currentLength = 0;
 
             //used for record X3

@@ -317,6 +317,7 @@ namespace MeldeNex.InfWorkshop
 			this.myHelpProvider.SetShowHelp(this.myComboBoxScale, true);
 			this.myComboBoxScale.Size = new System.Drawing.Size(140, 21);
 			this.myComboBoxScale.TabIndex = 22;
+			this.myComboBoxScale.SelectedIndexChanged += new System.EventHandler(this.ComboBoxScaleSelectedIndexChanged);
 			// 
 			// myCheckBoxAutoScale
 			// 
@@ -545,6 +546,19 @@ namespace MeldeNex.InfWorkshop
 				myComboBoxScale.SelectedIndex = -1;
 				// Zero stands for no chosen scale while Auto Scale is off.
 				myScaleBits = 0;
+			}
+		}
+
+		/// <summary>
+		/// Takes the scale's bits from the chosen item, with the same parse as the check box.
+		/// </summary>
+		private void ComboBoxScaleSelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			if (myComboBoxScale.SelectedIndex >= 0)
+			{
+				string stringValue = myComboBoxScale.SelectedItem.ToString();
+				string bits = stringValue.Substring(stringValue.IndexOf("(") + 1, 2);
+				myScaleBits = Int32.Parse(bits, CultureInfo.CurrentCulture);
 			}
 		}
 

@@ -93,6 +93,8 @@ namespace MeldeNex.InfWorkshop
 			{
 			// Any single edit marks the dialog as changed, even if the value is later set back.
 			this.DialogResult = DialogResult.OK;
+			// The wrapper has set the field's value; write it to the INF file with a fresh CRC.
+			mySample.WriteField(myRecordIndex, myFieldIndex, mySample.GetInfField(myRecordIndex, myFieldIndex).Value);
 			}
 		}
 	}
