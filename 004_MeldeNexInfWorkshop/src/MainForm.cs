@@ -217,13 +217,14 @@ namespace MeldeNex.InfWorkshop
         #region Event Handlers
 
         /// <summary>
-        /// Closes the window at once when the layout file could not be read.
+        /// Closes the window when the layout file could not be read. The Close is posted rather
+        /// than called here, because the window is still being created while Load runs.
         /// </summary>
         private void MainFormLoad(object sender, System.EventArgs e)
         {
             if (myLayoutFailed)
             {
-                Close();
+                BeginInvoke(new MethodInvoker(this.Close));
             }
         }
 

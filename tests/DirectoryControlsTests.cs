@@ -1,0 +1,64 @@
+using System.Collections;
+using System.IO;
+using System.Linq;
+using File = System.IO.File;
+using System.Reflection;
+using System.Windows.Forms;
+using MeldeNex.InfWorkshop.DirectoryControls;
+using Microsoft.VisualBasic.Compatibility.VB6;
+using Xunit;
+using static MeldeNex.InfWorkshop.Tests.SampleFiles;
+
+namespace MeldeNex.InfWorkshop.Tests
+{
+	public class DirectoryControlsTests
+	{
+		private static T Private<T>(object theObject, string theName)
+		{
+			return (T)theObject.GetType().GetField(theName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(theObject);
+		}
+
+		[Fact]
+		public void InputFilesListOnlyFilesWithTheirPair()
+		{
+			string aFolder = NewFolder();
+			foreach (string aName in new[] { "a.inf", "a.dat", "b.inf" }) File.WriteAllText(Path.Combine(aFolder, aName), "");
+			using (InputFilesControl aControl = new InputFilesControl())
+			{
+				aControl.NeedFilePair = true;
+				aControl.PairPattern = "*.dat";
+				aControl.SelectNoneEqualsSelectAll = true;
+				int aCount = -1;
+				aControl.InputFilesChoiceChanged += (theSender, theArgs) => aCount = theArgs.NumberOfDisplayedFiles;
+				DirListBox aDirListBox = Private<DirListBox>(aControl, "myInputDirListBox");
+
+				aDirListBox.Path = aFolder;
+				// Selecting the ".." entry raises the list's SelectedIndexChanged; Path stays.
+				aDirListBox.SelectedIndex = 0;
+
+				Assert.Equal(new object[] { "a.inf" }, Private<ListBox>(aControl, "myListBox").Items.Cast<object>());
+				Assert.Equal(new ArrayList { aFolder + "\\a.inf" }, aControl.SelectedFiles);
+				Assert.Equal(1, aCount);
+			}
+		}
+
+		[Fact]
+		public void OutputFilenameGetsTheRequiredExtension()
+		{
+			string aFolder = NewFolder();
+			using (OutputFilesControl aControl = new OutputFilesControl())
+			{
+				aControl.DefaultFileExtension = "*.csv";
+				aControl.DefaultFileExtensionRequired = true;
+				int aLength = -1;
+				aControl.OutputFilenameChangedEvent += (theSender, theArgs) => aLength = theArgs.FilenameLength;
+				Private<DirListBox>(aControl, "myOutputDirListBox").Path = aFolder;
+
+				Private<TextBox>(aControl, "myOutputFilenameTextBox").Text = "out";
+
+				Assert.Equal(aFolder + "\\out.csv", aControl.Filename);
+				Assert.Equal((aFolder + "\\out.csv").Length, aLength);
+			}
+		}
+	}
+}
