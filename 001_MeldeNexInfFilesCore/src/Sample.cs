@@ -222,13 +222,11 @@ namespace MeldeNex.InfFiles.Core
 					myDatErrorDescription = ex.Description;
 				}
 			}
-			else
+			else if (myHasInfFile)
 			{
 				// The inf file  exists, so use the inf file's data to product event data
 				try
 				{
-					// If myInfFile is null here, the resulting NullReferenceException is not
-					// caught and leaves the constructor.
 					myDatFile = new DatFile(GetExtensionName(theFileName, DatExtension), myInfFile.EventGroups);
 					myDatErrorDescription = myDatFile.ErrorDescription;
 				}
