@@ -13,11 +13,6 @@ namespace MeldeNex.InfWorkshop.Tests
 {
 	public class DirectoryControlsTests
 	{
-		private static T Private<T>(object theObject, string theName)
-		{
-			return (T)theObject.GetType().GetField(theName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(theObject);
-		}
-
 		[Fact]
 		public void InputFilesListOnlyFilesWithTheirPair()
 		{
@@ -30,13 +25,13 @@ namespace MeldeNex.InfWorkshop.Tests
 				aControl.SelectNoneEqualsSelectAll = true;
 				int aCount = -1;
 				aControl.InputFilesChoiceChanged += (theSender, theArgs) => aCount = theArgs.NumberOfDisplayedFiles;
-				DirListBox aDirListBox = Private<DirListBox>(aControl, "myInputDirListBox");
+				DirListBox aDirListBox = (DirListBox)Get(aControl, "myInputDirListBox");
 
 				aDirListBox.Path = aFolder;
 				// Selecting the ".." entry raises the list's SelectedIndexChanged; Path stays.
 				aDirListBox.SelectedIndex = 0;
 
-				Assert.Equal(new object[] { "a.inf" }, Private<ListBox>(aControl, "myListBox").Items.Cast<object>());
+				Assert.Equal(new object[] { "a.inf" }, ((ListBox)Get(aControl, "myListBox")).Items.Cast<object>());
 				Assert.Equal(new ArrayList { aFolder + "\\a.inf" }, aControl.SelectedFiles);
 				Assert.Equal(1, aCount);
 			}
@@ -52,9 +47,9 @@ namespace MeldeNex.InfWorkshop.Tests
 				aControl.DefaultFileExtensionRequired = true;
 				int aLength = -1;
 				aControl.OutputFilenameChangedEvent += (theSender, theArgs) => aLength = theArgs.FilenameLength;
-				Private<DirListBox>(aControl, "myOutputDirListBox").Path = aFolder;
+				((DirListBox)Get(aControl, "myOutputDirListBox")).Path = aFolder;
 
-				Private<TextBox>(aControl, "myOutputFilenameTextBox").Text = "out";
+				((TextBox)Get(aControl, "myOutputFilenameTextBox")).Text = "out";
 
 				Assert.Equal(aFolder + "\\out.csv", aControl.Filename);
 				Assert.Equal((aFolder + "\\out.csv").Length, aLength);

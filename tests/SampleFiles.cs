@@ -1,9 +1,13 @@
 using System;
 using System.IO;
+using System.Reflection;
 using File = System.IO.File;
 using System.Text;
 using MeldeNex.InfFiles.Core;
 using MeldeNex.InfFiles.XmlParsing;
+
+// The tests make forms; they run one at a time on one display.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace MeldeNex.InfWorkshop.Tests
 {
@@ -15,6 +19,12 @@ namespace MeldeNex.InfWorkshop.Tests
 		public static string LayoutPath
 		{
 			get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Inf.xml"); }
+		}
+
+		/// <summary>The private field theName of theObject.</summary>
+		public static object Get(object theObject, string theName)
+		{
+			return theObject.GetType().GetField(theName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(theObject);
 		}
 
 		public static XmlParser Parser()

@@ -10,11 +10,6 @@ namespace MeldeNex.InfWorkshop.Tests
 {
 	public class StartTests
 	{
-		private static T Private<T>(object theObject, string theName)
-		{
-			return (T)theObject.GetType().GetField(theName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(theObject);
-		}
-
 		/// <summary>
 		/// MainForm reads Inf.xml from Application.StartupPath, which under the test host is the
 		/// host's folder, not this dll's; the shipped layout is copied there when missing.
@@ -38,7 +33,7 @@ namespace MeldeNex.InfWorkshop.Tests
 				aForm.OpenFile(anInf);
 
 				InfTreeForm aChild = Assert.IsType<InfTreeForm>(Assert.Single(aForm.MdiChildren));
-				TreeView aTree = Private<TreeView>(aChild, "myTreeView");
+				TreeView aTree = (TreeView)Get(aChild, "myTreeView");
 				Assert.Equal(new[] { "HDR File", "INF File", "DAT File" }, aTree.Nodes.Cast<TreeNode>().Select(n => n.Text));
 			}
 		}
@@ -49,12 +44,12 @@ namespace MeldeNex.InfWorkshop.Tests
 			using (MainForm aForm = StartMainForm())
 			{
 				aForm.OpenFile(Write(NewFolder(), "a"));
-				TreeView aTree = Private<TreeView>(aForm.MdiChildren[0], "myTreeView");
+				TreeView aTree = (TreeView)Get(aForm.MdiChildren[0], "myTreeView");
 
 				aTree.SelectedNode = aTree.Nodes[1].Nodes[1].Nodes[2];
 
 				Assert.Equal("Mode = 0 (Normal)", aTree.SelectedNode.Text);
-				Assert.Equal("Sample information Measurement mode", Private<StatusBar>(aForm, "myStatusBar").Text);
+				Assert.Equal("Sample information Measurement mode", ((StatusBar)Get(aForm, "myStatusBar")).Text);
 			}
 		}
 
@@ -66,8 +61,8 @@ namespace MeldeNex.InfWorkshop.Tests
 				string anInf = Write(NewFolder(), "a");
 				File.WriteAllBytes(anInf, Bytes(File.ReadAllBytes(anInf), Record(-1, Bytes(Text("SPEC", 16), (byte)1, (byte)2))));
 				aForm.OpenFile(anInf);
-				TreeView aTree = Private<TreeView>(aForm.MdiChildren[0], "myTreeView");
-				StatusBar aStatusBar = Private<StatusBar>(aForm, "myStatusBar");
+				TreeView aTree = (TreeView)Get(aForm.MdiChildren[0], "myTreeView");
+				StatusBar aStatusBar = (StatusBar)Get(aForm, "myStatusBar");
 
 				aTree.SelectedNode = aTree.Nodes[1].Nodes[1];
 				Assert.Equal("Sample information", aStatusBar.Text);
@@ -84,7 +79,7 @@ namespace MeldeNex.InfWorkshop.Tests
 		{
 			using (AboutForm aForm = new AboutForm())
 			{
-				PictureBox aPicture = Private<PictureBox>(aForm, "myPictureBox");
+				PictureBox aPicture = (PictureBox)Get(aForm, "myPictureBox");
 				Assert.NotNull(aPicture.Image);
 				aPicture.Image = null;
 
