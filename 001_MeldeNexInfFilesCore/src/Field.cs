@@ -14,7 +14,6 @@ namespace MeldeNex.InfFiles.Core {
         private int mySize = 0;
         private int myOffset = 0;
         private bool myHasBitMap = false;
-        private bool mySpare = false;
         private Hashtable myValueDescriptionMap = null;
         private ArrayList myDimensions = null;
         private object myValue = null;
@@ -38,7 +37,6 @@ namespace MeldeNex.InfFiles.Core {
             myDataType = theDataType;
             mySize = theSize;
             myOffset = theOffset;
-            mySpare = theSpare;
             myValueDescriptionMap = theValueDescriptionMap;
             mySubType = theSubType;
             myDisplayType = theDisplayType;

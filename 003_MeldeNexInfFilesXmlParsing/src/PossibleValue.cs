@@ -6,16 +6,15 @@ namespace MeldeNex.InfFiles.XmlParsing
     /// </summary>
     public class PossibleValue
     {
-        private object myValue = null;
         private string myDescription = "";
         private string myType = "";
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="PossibleValue"/> class.
+        /// Initializes a new instance of the <see cref="PossibleValue"/> class; the value is the
+        /// key of its table and is not kept.
         /// </summary>
         public PossibleValue(object theValue, string theDescription, string theType)
         {
-            this.myValue = theValue;
             this.myDescription = theDescription;
             this.myType = theType;
         }

@@ -9,16 +9,15 @@ namespace MeldeNex.InfFiles.XmlParsing
     /// </summary>
     public class RecordRevision
     {
-        private string myVersion = "";
         private int myMaximumLength = 0;
         private ArrayList myParseFieldRules = new ArrayList();
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="RecordRevision"/> class.
+        /// Initializes a new instance of the <see cref="RecordRevision"/> class; the version
+        /// names the revision in the layout file and is not kept.
         /// </summary>
         public RecordRevision(string theVersion, int theMaximumLength)
         {
-            this.myVersion = theVersion;
             this.myMaximumLength = theMaximumLength;
         }
 
