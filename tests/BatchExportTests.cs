@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -138,9 +139,11 @@ namespace MeldeNex.InfWorkshop.Tests
 			Assert.Equal(122, anOffsets[0]);
 			Assert.Equal(anOffsets[1] + 1, anOffsets[2]);
 			Assert.Equal(anOffsets[3] + 1, anOffsets[4]);
+			// The analysis segment is the one zero byte after the data, the file's last byte.
 			Assert.Equal(aBytes.Length - 1, anOffsets[4]);
+			Assert.Equal(aBytes.Length - 1, anOffsets[5]);
 			string aText = Encoding.ASCII.GetString(aBytes, 122, anOffsets[1] - 121);
-			Assert.StartsWith("!$BYTEORD!1,2!$MODE!L!$TOT!4!$PAR!2!$P1N!WBC.X!", aText);
+			Assert.StartsWith("!$BYTEORD!1,2!$MODE!L!$DATATYPE!I!$TOT!4!$PAR!2!$P1N!WBC.X!", aText);
 			return Tuple.Create(aText, aBytes.Skip(anOffsets[2]).Take(anOffsets[3] - anOffsets[2] + 1).ToArray());
 		}
 
@@ -153,6 +156,7 @@ namespace MeldeNex.InfWorkshop.Tests
 				Tuple<string, byte[]> anLmd = Export(aForm, aFolder);
 				Assert.Contains("$P1R!65536!$P1B!16!$P2N!WBC.Y!$P2R!65536!$P2B!16!", anLmd.Item1);
 				Assert.Contains("$BTIM!10:00:00!$ETIM!10:00:13!", anLmd.Item1);
+				Assert.Contains("$DATE!" + DateTime.Now.ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture) + "!$FIL!a.dat!$SYS!WIN32 on WINNT!$INST!MeldeNex Inc!$OP!SERV!", anLmd.Item1);
 				Assert.Equal(DatValues(4), anLmd.Item2);
 			}
 		}

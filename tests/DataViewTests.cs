@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using File = System.IO.File;
 using MeldeNex.InfFiles.Core;
-using MeldeNex.InfWorkshop.FieldPropertyEditors;
 using Xunit;
 using static MeldeNex.InfWorkshop.Tests.SampleFiles;
 
@@ -92,38 +92,66 @@ namespace MeldeNex.InfWorkshop.Tests
 			}
 		}
 
-		static PropertyForm Edit(Wrapper theWrapper, Sample theSample, int theField)
+		/// <summary>
+		/// Right-clicks the INF field tagged theTag and, once its dialog is open, types theText
+		/// into the Value row where the row lets one type, as the grid's text box hands it on.
+		/// </summary>
+		static void Edit(InfTreeForm theTree, string theTag, string theText)
 		{
-			PropertyForm aForm = new PropertyForm(theWrapper, theSample, 1, theField);
-			typeof(PropertyForm).GetMethod("PropertyGridPropertyValueChanged", Private).Invoke(aForm, new object[] { null, null });
-			return aForm;
+			TreeView aView = (TreeView)Get(theTree, "myTreeView");
+			TreeNode aNode = Node(aView.Nodes.Cast<TreeNode>().First(n => n.Text.StartsWith("INF File")).Nodes, theTag);
+			aNode.EnsureVisible();
+			EventHandler aTyping = null;
+			aTyping = delegate
+			{
+				PropertyForm aForm = Application.OpenForms.OfType<PropertyForm>().FirstOrDefault();
+				if (aForm == null) return;
+				Application.Idle -= aTyping;
+				GridItem aRoot = ((PropertyGrid)Get(aForm, "myPropertyGrid")).SelectedGridItem;
+				while (aRoot.Parent != null) aRoot = aRoot.Parent;
+				GridItem aValue = aRoot.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).Single(i => i.Label == "Value");
+				if ((bool)aValue.GetType().GetProperty("IsEditable").GetValue(aValue, null))
+					aValue.GetType().GetMethod("SetValue").Invoke(aValue, new object[] { theText, null });
+				if (aForm.Visible) aForm.Close();
+			};
+			Application.Idle += aTyping;
+			Rectangle aBounds = aNode.Bounds;
+			typeof(InfTreeForm).GetMethod("TreeViewMouseDown", Private).Invoke(theTree,
+				new object[] { null, new MouseEventArgs(MouseButtons.Right, 1, aBounds.X + 2, aBounds.Y + aBounds.Height / 2, 0) });
 		}
 
 		[Fact]
 		public void AnEditedFieldReachesTheFile()
 		{
 			string anInf = Write(NewFolder(), "a");
-			Sample aSample = new Sample(anInf, Parser());
+			InfTreeForm aTree = new InfTreeForm(anInf, Parser());
+			aTree.NodeSelected += delegate { };
+			aTree.Show();
+			try
+			{
+				Edit(aTree, "1,0", "EDITED");
+				Edit(aTree, "1,1", "1234");
+				Edit(aTree, "1,3", "37.25");
+				Edit(aTree, "1,4", "70000");
+				Edit(aTree, "1,5", "127");
 
-			PropertyForm aForm = Edit(new Int16Value(aSample, 1, 1) { Value = 1234 }, aSample, 1);
-			Assert.Equal(DialogResult.OK, aForm.DialogResult);
-			aForm.Dispose();
-			Edit(new StringValue(aSample, 1, 0) { Value = "EDITED" }, aSample, 0).Dispose();
-			Edit(new ByteValue(aSample, 1, 5) { Value = 0x7F }, aSample, 5).Dispose();
-			Edit(new SingleValue(aSample, 1, 3) { Value = 37.25f }, aSample, 3).Dispose();
+				Sample aReread = new Sample(anInf, Parser());
+				Assert.Equal("EDITED          ", aReread.GetInfField(1, "Sample_id").Value);
+				Assert.Equal((short)1234, aReread.GetInfField(1, "Run_number").Value);
+				Assert.Equal(37.25f, aReread.GetInfField(1, "Temperature").Value);
+				Assert.Equal(70000, aReread.GetInfField(1, "Event_count").Value);
+				Assert.Equal("Offset = 127", aReread.GetInfFieldDescriptions(1)[5]);
+				Assert.True(aReread.GetInfRecordCRCStatus(1));
 
-			Sample aReread = new Sample(anInf, Parser());
-			Assert.Equal((short)1234, aReread.GetInfField(1, "Run_number").Value);
-			Assert.Equal("EDITED          ", aReread.GetInfField(1, "Sample_id").Value);
-			Assert.Equal("Offset = 127", aReread.GetInfFieldDescriptions(1)[5]);
-			Assert.Equal(37.25f, aReread.GetInfField(1, "Temperature").Value);
-			Assert.True(aReread.GetInfRecordCRCStatus(1));
-
-			// A string longer than its 16 bytes is refused and the file keeps its bytes.
-			byte[] aBefore = File.ReadAllBytes(anInf);
-			Exception anError = Assert.Throws<Exception>(() => new StringValue(aReread, 1, 0).Value = "SEVENTEEN-CHARS-X");
-			Assert.Equal("String too long", anError.Message);
-			Assert.Equal(aBefore, File.ReadAllBytes(anInf));
+				// A string longer than its 16 bytes is refused and the file keeps its bytes.
+				byte[] aBefore = File.ReadAllBytes(anInf);
+				Edit(aTree, "1,0", "SEVENTEEN-CHARS-X");
+				Assert.Equal(aBefore, File.ReadAllBytes(anInf));
+			}
+			finally
+			{
+				aTree.Dispose();
+			}
 		}
 	}
 }

@@ -177,7 +177,7 @@ namespace MeldeNex.InfFiles.Utilities
 			header.Append(length.ToString(CultureInfo.CurrentCulture).PadLeft(ByteOffsetFieldLength, PaddingCharacter));
 			length = 122 + myTextSection.Length + myDataSection.Length;
 			header.Append(length.ToString(CultureInfo.CurrentCulture).PadLeft(ByteOffsetFieldLength, PaddingCharacter));
-			length = 122 + myTextSection.Length + myDataSection.Length + 1;
+			length = 122 + myTextSection.Length + myDataSection.Length;
 			header.Append(length.ToString(CultureInfo.CurrentCulture).PadLeft(ByteOffsetFieldLength, PaddingCharacter));
 			// The 64 trailing spaces bring the header to 10 + 8*6 + 64 = 122 bytes, which matches
 			// the text offset of 122 written just above.
@@ -202,6 +202,7 @@ namespace MeldeNex.InfFiles.Utilities
 
 			text.Append(LMDFileByteOrd);
 			text.Append(LMDFileMode);
+			text.Append(LMDFileDataType);
 			text.Append(BuildText(LMDFileTotalEvents, myDatalist.TotalEvents.ToString(CultureInfo.CurrentCulture)));
 			text.Append(BuildText(LMDFileNumberOfParameters, myDatalist.NumberOfParameters.ToString(CultureInfo.CurrentCulture)));
 
@@ -233,6 +234,11 @@ namespace MeldeNex.InfFiles.Utilities
 			text.Append(BuildText(LMDFileTimeDataCollectedStart, myDatalist.StartRunTime));
 			text.Append(BuildText(LMDFileTimeDataCollectedEnd, myDatalist.EndRunTime));
 			text.Append(BuildText(LMDFileTestName, myDatalist.RunName));
+			text.Append(BuildText(LMDFileDateFileCreated, myDatalist.FileDate.ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture)));
+			text.Append(BuildText(LMDFileDatFileName, Path.GetFileName(myDatalist.Filename)));
+			text.Append(BuildText(LMDFileOperatingSystemName, myDatalist.OperatingSystem));
+			text.Append(BuildText(LMDFileCompanyName, myDatalist.Company));
+			text.Append(BuildText(LMDFileOperatorName, myDatalist.Operator));
 			text.Append(LMDFileCreatedBy);
 			// Set to 0 because this writer always writes exactly one data set per file.
 			text.Append(LMDFileNextData);

@@ -563,6 +563,10 @@ namespace MeldeNex.InfWorkshop
                             Int16Value theFieldInt16Value = new Int16Value(mySample, recordIndex, fieldIndex);
                             gridForm = new PropertyForm(theFieldInt16Value, mySample, recordIndex, fieldIndex);
                             break;
+                        case "System.Int32":
+                            Int32Value theFieldInt32Value = new Int32Value(mySample, recordIndex, fieldIndex);
+                            gridForm = new PropertyForm(theFieldInt32Value, mySample, recordIndex, fieldIndex);
+                            break;
                         case "System.String":
                             StringValue theFieldStringValue = new StringValue(mySample, recordIndex, fieldIndex);
                             gridForm = new PropertyForm(theFieldStringValue, mySample, recordIndex, fieldIndex);

@@ -14,13 +14,16 @@ namespace MeldeNex.InfWorkshop.FieldPropertyEditors {
 		[Editor(typeof(ObjectEditor), typeof(System.Drawing.Design.UITypeEditor))]
 		public string Value
 		{
-			get { return ((string)(myField.Value)); }
+			// Gives back the string as it was set, so the grid sees its edit taken; the field
+			// holds it padded to its size.
+			get { return (myValue != null) ? myValue : ((string)(myField.Value)); }
 			set
 			{   
 				// check for a well formed string
 				if (value.Length <= myField.Size)
 				{
 					myField.Value = value.PadRight(myField.Size,' ');
+					myValue = value;
 				}
 				else
 				{
@@ -31,6 +34,9 @@ namespace MeldeNex.InfWorkshop.FieldPropertyEditors {
 			}
 		}
 		
+		/// <summary>The string last set, before padding</summary>
+		private string myValue = null;
+
 		/// <summary>Constructor</summary>
 		public StringValue(Sample theSample, int theRecordIndex, int theFieldIndex)
 			:base (theSample, theRecordIndex, theFieldIndex)
