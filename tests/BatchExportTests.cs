@@ -43,10 +43,14 @@ namespace MeldeNex.InfWorkshop.Tests
 		{
 			string aFolder = NewFolder();
 			string a = Write(aFolder, "a", "SAMPLE-A"), b = Write(aFolder, "b", "SAMPLE-B");
+			// c has no record 1, so both its cells are empty.
+			string c = Path.Combine(aFolder, "c.inf");
+			File.WriteAllBytes(c, Record(2, Histogram()));
 			string anOutput = Path.Combine(aFolder, "out.csv");
 			using (BatchCSVForm aForm = new BatchCSVForm(Parser()))
 			{
-				((ListBox)Files(aForm, "myFilesListBox")).Items.AddRange(new object[] { a, b });
+				ListBox aList = (ListBox)Files(aForm, "myFilesListBox");
+				aList.Items.AddRange(new object[] { a, b, c });
 				// Offset is the first field of revision 2, so its node carries field number 5.
 				Tick(aForm, "1", "Sample_id", "Offset");
 
@@ -55,7 +59,13 @@ namespace MeldeNex.InfWorkshop.Tests
 				Assert.Equal(new[] {
 					"FILENAME,Record1[0].Sample_id,Record1[0].Offset",
 					a + ",SAMPLE-A        ,255",
-					b + ",SAMPLE-B        ,255" }, File.ReadAllLines(anOutput));
+					b + ",SAMPLE-B        ,255",
+					c + ",," }, File.ReadAllLines(anOutput));
+
+				// A listed file that is gone fails the export, and the output file is closed again.
+				aList.Items.Add(Path.Combine(aFolder, "gone.inf"));
+				Assert.ThrowsAny<Exception>(() => Call(aForm, "DoExportFile", anOutput));
+				File.WriteAllText(anOutput, "");
 			}
 		}
 
@@ -169,14 +179,15 @@ namespace MeldeNex.InfWorkshop.Tests
 			{
 				((CheckBox)Get(aForm, "myCheckBoxAutoScale")).Checked = true;
 				Tuple<string, byte[]> anLmd = Export(aForm, aFolder);
-				Assert.Contains("$P1R!4096!$P1B!12!", anLmd.Item1);
+				// $PnB is the width a value takes: 12 bits in two bytes.
+				Assert.Contains("$P1R!4096!$P1B!16!", anLmd.Item1);
 				// 16-bit values shifted right by 4, two bytes each.
 				Assert.Equal(Bytes((short)6, (short)6, (short)12, (short)12, (short)18, (short)18, (short)25, (short)25), anLmd.Item2);
 
 				((ComboBox)Get(aForm, "myComboBoxScale")).SelectedIndex = 2;
 				Assert.Equal(20, Get(aForm, "myScaleBits"));
 				anLmd = Export(aForm, aFolder);
-				Assert.Contains("$P1R!1048576!$P1B!20!", anLmd.Item1);
+				Assert.Contains("$P1R!1048576!$P1B!24!", anLmd.Item1);
 				// 16 bits fit in 20, so the values are unshifted in three bytes each.
 				Assert.Equal(new byte[] { 100, 0, 0, 101, 0, 0, 200, 0, 0, 201, 0, 0, 44, 1, 0, 45, 1, 0, 144, 1, 0, 145, 1, 0 }, anLmd.Item2);
 			}

@@ -80,6 +80,14 @@ namespace MeldeNex.InfWorkshop.Tests
 				Assert.Equal(aPairs, Lines(anInfPairs));
 				Form anHdrPairs = DoubleClick(anMdi, aTree, "HDR File", "14,4", " Record: HDR Field: Variable_names");
 				Assert.Equal(aPairs, Lines(anHdrPairs));
+				// A bad HDR file's node reads "HDR File (Bad File)"; its fields open the same way.
+				string aBad = Write(NewFolder(), "b");
+				File.WriteAllBytes(System.IO.Path.ChangeExtension(aBad, ".hdr"), EventGroupBody(1000));
+				InfTreeForm aBadTree = new InfTreeForm(aBad, Parser()) { MdiParent = anMdi };
+				aBadTree.NodeSelected += delegate { };
+				aBadTree.FormClosing += delegate { };
+				aBadTree.Show();
+				Assert.Equal(aPairs, Lines(DoubleClick(anMdi, aBadTree, "HDR File", "14,4", " Record: HDR Field: Variable_names")));
 
 				Form aGroup = DoubleClick(anMdi, aTree, "DAT File", "0", " WBC");
 				Assert.IsType<ChartGridForm>(aGroup);
@@ -94,9 +102,10 @@ namespace MeldeNex.InfWorkshop.Tests
 
 		/// <summary>
 		/// Right-clicks the INF field tagged theTag and, once its dialog is open, types theText
-		/// into the Value row where the row lets one type, as the grid's text box hands it on.
+		/// into the Value row where the row lets one type, as the grid's text box hands it on,
+		/// or with theDialog into the text box of the row's "..." dialog and presses OK.
 		/// </summary>
-		static void Edit(InfTreeForm theTree, string theTag, string theText)
+		static void Edit(InfTreeForm theTree, string theTag, string theText, bool theDialog = false)
 		{
 			TreeView aView = (TreeView)Get(theTree, "myTreeView");
 			TreeNode aNode = Node(aView.Nodes.Cast<TreeNode>().First(n => n.Text.StartsWith("INF File")).Nodes, theTag);
@@ -110,7 +119,23 @@ namespace MeldeNex.InfWorkshop.Tests
 				GridItem aRoot = ((PropertyGrid)Get(aForm, "myPropertyGrid")).SelectedGridItem;
 				while (aRoot.Parent != null) aRoot = aRoot.Parent;
 				GridItem aValue = aRoot.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).Single(i => i.Label == "Value");
-				if ((bool)aValue.GetType().GetProperty("IsEditable").GetValue(aValue, null))
+				if (theDialog)
+				{
+					EventHandler anOk = null;
+					anOk = delegate
+					{
+						ObjectEditorForm anEditor = Application.OpenForms.OfType<ObjectEditorForm>().FirstOrDefault();
+						if (anEditor == null) return;
+						Application.Idle -= anOk;
+						((TextBox)Get(anEditor, "myValueTextBox")).Text = theText;
+						((Button)Get(anEditor, "myCancelButton")).PerformClick();
+					};
+					Application.Idle += anOk;
+					aValue.Select();
+					object aGridView = Get(Get(aForm, "myPropertyGrid"), "property_grid_view");
+					aGridView.GetType().GetMethod("DialogButtonClicked", Private).Invoke(aGridView, new object[] { null, EventArgs.Empty });
+				}
+				else if ((bool)aValue.GetType().GetProperty("IsEditable").GetValue(aValue, null))
 					aValue.GetType().GetMethod("SetValue").Invoke(aValue, new object[] { theText, null });
 				if (aForm.Visible) aForm.Close();
 			};
@@ -142,6 +167,10 @@ namespace MeldeNex.InfWorkshop.Tests
 				Assert.Equal(70000, aReread.GetInfField(1, "Event_count").Value);
 				Assert.Equal("Offset = 127", aReread.GetInfFieldDescriptions(1)[5]);
 				Assert.True(aReread.GetInfRecordCRCStatus(1));
+
+				// The row's "..." dialog hands its text back to the grid as well.
+				Edit(aTree, "1,1", "4321", true);
+				Assert.Equal((short)4321, new Sample(anInf, Parser()).GetInfField(1, "Run_number").Value);
 
 				// A string longer than its 16 bytes is refused and the file keeps its bytes.
 				byte[] aBefore = File.ReadAllBytes(anInf);

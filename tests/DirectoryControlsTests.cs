@@ -35,6 +35,13 @@ namespace MeldeNex.InfWorkshop.Tests
 				Assert.Equal(new ArrayList { aFolder + "\\a.inf" }, aControl.SelectedFiles);
 				Assert.Equal(1, aCount);
 			}
+			// A control with no handler takes the same change.
+			using (InputFilesControl aBare = new InputFilesControl())
+			{
+				DirListBox aDirListBox = (DirListBox)Get(aBare, "myInputDirListBox");
+				aDirListBox.Path = aFolder;
+				aDirListBox.SelectedIndex = 0;
+			}
 		}
 
 		[Fact]
@@ -53,6 +60,17 @@ namespace MeldeNex.InfWorkshop.Tests
 
 				Assert.Equal(aFolder + "\\out.csv", aControl.Filename);
 				Assert.Equal((aFolder + "\\out.csv").Length, aLength);
+			}
+			// With no handler attached, a typed name follows the folder double-clicked next.
+			string aSub = Directory.CreateDirectory(Path.Combine(aFolder, "sub")).FullName;
+			using (OutputFilesControl aBare = new OutputFilesControl())
+			{
+				DirListBox aDirListBox = (DirListBox)Get(aBare, "myOutputDirListBox");
+				aDirListBox.Path = aFolder;
+				((TextBox)Get(aBare, "myOutputFilenameTextBox")).Text = "out";
+				aDirListBox.SelectedItem = "sub";
+				typeof(DirListBox).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(aDirListBox, new object[] { System.EventArgs.Empty });
+				Assert.Equal(aSub + "\\out", aBare.Filename);
 			}
 		}
 	}

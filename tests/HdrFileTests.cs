@@ -40,6 +40,8 @@ namespace MeldeNex.InfWorkshop.Tests
 			Sample aSample = new Sample(aBase + ".dat", Parser());
 			Assert.Equal("Actual size 16 record 14 calculated size = 0", aSample.DatErrorDescription);
 			Assert.False(aSample.HdrFileIsBad);
+			// The DAT file is closed again, so it can be written.
+			File.WriteAllBytes(aBase + ".dat", DatValues(4));
 		}
 
 		[Fact]

@@ -14,15 +14,17 @@ namespace MeldeNex.InfWorkshop.Tests
 		{
 			string aFolder = NewFolder();
 			string anInf = Write(aFolder, "a");
-			// A bad CRC, an unknown record 99 and a negative record (temporary data) follow.
+			// A record 1 longer than its layout, a bad CRC, an unknown record 99 and a negative
+			// record (temporary data) follow.
 			File.WriteAllBytes(anInf, Bytes(File.ReadAllBytes(anInf),
+				Record(1, Bytes(SampleInformation("LONGER", 1), new byte[4])),
 				Record(2, Histogram(), false),
 				Record(99, new byte[4]),
 				Record(-1, Bytes(Text("SPEC", 16), (byte)1, (byte)2, (byte)3))));
 
 			Sample aSample = new Sample(anInf, Parser());
 
-			Assert.Equal(new ArrayList { 10, 1, 2, 14, 2, 99, -1 }, aSample.RecordNumbers);
+			Assert.Equal(new ArrayList { 10, 1, 2, 14, 1, 2, 99, -1 }, aSample.RecordNumbers);
 			Assert.Equal(new ArrayList { "Element_type = 0 (Short values)", "Structures_used = 3", "Values: Array" }, aSample.GetInfFieldDescriptions(0));
 			Assert.Equal(new ArrayList { (short)5, (short)-2, (short)7 }, (ArrayList)aSample.GetInfField(0, 2).Value);
 			ArrayList aDescriptions = aSample.GetInfFieldDescriptions(1);
@@ -33,11 +35,14 @@ namespace MeldeNex.InfWorkshop.Tests
 			Assert.Equal(35, aSample.GetInfField(1, "Offset").Offset);
 
 			Assert.True(aSample.GetInfRecordCRCStatus(2));
-			Assert.False(aSample.GetInfRecordCRCStatus(4));
-			Assert.Equal("Bad CRC", aSample.GetInfRecordErrorDescription(4));
-			Assert.True(aSample.GetInfRecordUndefinedStatus(5));
-			Assert.Equal("Temporary Data", aSample.GetInfRecordDescription(6));
-			Assert.Equal(new ArrayList { (byte)1, (byte)2, (byte)3 }, (ArrayList)aSample.GetInfField(6, 1).Value);
+			Assert.Equal("Offset = 1", aSample.GetInfFieldDescriptions(4)[5]);
+			Assert.False(aSample.GetInfRecordCRCStatus(5));
+			Assert.Equal("Bad CRC", aSample.GetInfRecordErrorDescription(5));
+			Assert.True(aSample.GetInfRecordUndefinedStatus(6));
+			Assert.Equal("Temporary Data", aSample.GetInfRecordDescription(7));
+			Assert.Equal(new ArrayList { (byte)1, (byte)2, (byte)3 }, (ArrayList)aSample.GetInfField(7, 1).Value);
+			// Temporary fields count their offsets from the record start, as defined ones do.
+			Assert.Equal(new[] { 8, 24 }, new[] { aSample.GetInfField(7, 0).Offset, aSample.GetInfField(7, 1).Offset });
 
 			Assert.Equal(new ArrayList { "WBC" }, aSample.EventGroupDescriptions);
 			double[][] aData = aSample.GetEventGroupDataAsDoubles(0);

@@ -48,11 +48,15 @@ namespace MeldeNex.InfWorkshop.Tests
 			XmlParser aParser = Parse(
 				"<Record Id='5' CrcCheck='false'><Revision Version='1' MaximumLength='18'>" +
 				"<Field Name='Grid' Format='short' Size='12'><Dimension Number='1' Capacity='3'/><Dimension Number='2' Capacity='2'/></Field>" +
+				"<Field Name='Pairs' Format='short' Size='2'><FieldIndex FieldIndexType='DATA_TYPE#'><Value Value='1' Description='WBC'/></FieldIndex></Field>" +
+				"<Field Name='Kind' Format='byte' Size='1'><Value Value='0' Description='Short values' Type='short'/></Field>" +
 				"</Revision></Record>" +
 				"<Record Id='6' HdrInfo='true'></Record><Record Id='7' HdrInfo='true'></Record>");
 
 			ParseFieldRule aGrid = ((RecordRevision)aParser.ParseRecordRules["5"].Revisions[0])[0];
 			Assert.Equal(new[] { 2, 3, 2 }, new[] { aGrid.Dimensions, aGrid.GetDimensionCapacity(0), aGrid.GetDimensionCapacity(1) });
+			// A Value after a field with a FieldIndex keeps its own Type.
+			Assert.Equal("short", ((PossibleValue)((RecordRevision)aParser.ParseRecordRules["5"].Revisions[0])[2].ValueDescriptions["0"]).Type);
 			Assert.False(aParser.ParseRecordRules["5"].CRCCheck);
 			Assert.True(aParser.ParseRecordRules["6"].CRCCheck);
 			Assert.Empty(aParser.ParseRecordRules["6"].Revisions);

@@ -31,8 +31,10 @@ namespace MeldeNex.InfFiles.Core {
 			long theCalculatedFileLength = CalculateFileLength(theEventGroups);
 			// Groups expecting no data but a file that is not empty are treated as a mismatch.
 			if (theCalculatedFileLength == 0  && myFileLength > 0) {
+				theInputStream.Close();
 				throw new DatFileSizeMismatchException(myFileLength,theCalculatedFileLength);
 			}if (myFileLength < theCalculatedFileLength) {
+				theInputStream.Close();
 				throw new DatFileSizeMismatchException(myFileLength,theCalculatedFileLength);
 			}
 			// A file longer than expected is still accepted; the extra bytes are ignored and only

@@ -19,9 +19,10 @@ namespace MeldeNex.InfFiles.Core {
 				byte[] theUnicodeByteArray = new byte[2];
 				int index = 0;
 				// index runs ahead of i by one extra step for each character written as two bytes,
-				// so two-byte output fills theSize bytes with only about theSize/2 characters.
+				// so two-byte output fills theSize bytes with only about theSize/2 characters; a
+				// character whose two bytes no longer fit is left out.
 				for (int i = 0; i < theSize;	++i, ++index) {
-					if	(i < stringBuilder.Length) {
+					if	(i < stringBuilder.Length && (theUnicode || index + 1 < theSize)) {
 						theUnicodeByteArray = BitConverter.GetBytes(stringBuilder[i]);
 						if	(theUnicode) {
 							theByteArray[index] = theUnicodeByteArray[0];

@@ -121,6 +121,10 @@ namespace MeldeNex.InfFiles.Core {
 			
 			if (FilledParametersCount() == 1) {
 				string theParameter = myParameters[0].ToString();
+				foreach (object aParameter in myParameters) {
+					if (aParameter.ToString().Trim().Length > 0)
+						theParameter = aParameter.ToString();
+				}
 				try {
 					// With no ".", IndexOf gives -1, so the whole parameter becomes the name.
 					myParameterName			= theParameter.Substring(theParameter.IndexOf(".") + 1);

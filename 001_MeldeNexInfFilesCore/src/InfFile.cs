@@ -100,25 +100,29 @@ namespace MeldeNex.InfFiles.Core {
             catch (FileNotFoundException) {
                 throw new FileNotFoundException();
             }
+            finally {
+                if (outfilestream == null)
+                    binread.Close();
+            }
 
             BinaryWriter binarywrite = new BinaryWriter(outfilestream);
 
             byte[] buffer = new byte[myBufferLength];
             int length;
-            while ((length = binread.Read(buffer, 0, myBufferLength)) > 0) {
-                binarywrite.Write(buffer, 0, length);
+            try {
+                while ((length = binread.Read(buffer, 0, myBufferLength)) > 0) {
+                    binarywrite.Write(buffer, 0, length);
+                }
             }
-
-            myInputStream.Close();
-            binread.Close();
-            binarywrite.Close();
+            finally {
+                myInputStream.Close();
+                binread.Close();
+                binarywrite.Close();
+            }
             return true;
         }
 
         public bool WriteField(string theOutFileName, int theRecordIndex, int theFieldIndex, int theVectorIndex, object theNewValue) {
-            FileStream outfilestream = new FileStream(theOutFileName, FileMode.Create, FileAccess.Write);
-            BinaryWriter binarywrite = new BinaryWriter(outfilestream);
-
             Record rec = (myRecords[theRecordIndex] as Record);
             if (rec == null) {
                 return false;
@@ -163,6 +167,9 @@ namespace MeldeNex.InfFiles.Core {
                 myByteArray[crcoffset] = crcbytes[idx];
                 crcoffset++;
             }
+
+            FileStream outfilestream = new FileStream(theOutFileName, FileMode.Create, FileAccess.Write);
+            BinaryWriter binarywrite = new BinaryWriter(outfilestream);
 
             int offset = 0;
             long fs = myFileLength;
@@ -305,7 +312,7 @@ namespace MeldeNex.InfFiles.Core {
             string asciiString = System.Text.Encoding.ASCII.GetString(theSpecificationDefinition);
             object theSpecificationDefinitionValue = (object)asciiString;
 
-            Field field = new Field(myUnknownRecordInstrumentDataFieldName, theSpecificationDefinitionValue, myUnknownRecordSpecificationDefinitionDescription, DataType.String, mySpecificationDefinitionLength, theCurrentPosition, false, new Hashtable(), DataType.String, DataType.String, new ArrayList(), false);
+            Field field = new Field(myUnknownRecordInstrumentDataFieldName, theSpecificationDefinitionValue, myUnknownRecordSpecificationDefinitionDescription, DataType.String, mySpecificationDefinitionLength, theCurrentPosition - rec.StartingPoint, false, new Hashtable(), DataType.String, DataType.String, new ArrayList(), false);
             theCurrentPosition += mySpecificationDefinitionLength;
 
             // Next, read the rest
@@ -320,7 +327,7 @@ namespace MeldeNex.InfFiles.Core {
                 object theInstrumentDataValue = (object)theInstrumentData;
                 ArrayList vectorDim = new ArrayList();
                 vectorDim.Add(1);
-                Field instrumentDataField = new Field(myUnknownRecordInstrumentDataFieldName, theInstrumentDataValue, myUnknownRecordInstrumentDataDescription, DataType.Array, theLenNotRead, theCurrentPosition + mySpecificationDefinitionLength, false, new Hashtable(), DataType.Byte, DataType.Byte, vectorDim, false);
+                Field instrumentDataField = new Field(myUnknownRecordInstrumentDataFieldName, theInstrumentDataValue, myUnknownRecordInstrumentDataDescription, DataType.Array, theLenNotRead, theCurrentPosition - rec.StartingPoint, false, new Hashtable(), DataType.Byte, DataType.Byte, vectorDim, false);
                 rec.AddField(field);
                 rec.AddField(instrumentDataField);
                 theCurrentPosition += theLenNotRead;
@@ -422,7 +429,7 @@ namespace MeldeNex.InfFiles.Core {
 
                 // Handle wrong legacy padded to left record
                 if (recordLengthHorLessThanEarliestRev)
-                    currentPosition = currentPositionStart + myInfHeader.RecordLength;
+                    currentPosition = currentPositionStart + myInfHeader.RecordLength - InfHeader.LengthWithoutCRCField;
 
                 // To handle the above Cube record creation, where there were bytes not read due to legacy files appending null data "padding" fields
                 // Set our currentPosition to the stated record length in the InfHeader, plus the 2 bytes for the CRC
@@ -443,10 +450,10 @@ namespace MeldeNex.InfFiles.Core {
             int definedRecordArrayStructuresUsed = 0;
             Field field = null;
             int fieldOffset = theCurrentPosition - theRecord.StartingPoint;
-            int currentLength = 0;
+            int currentLength = fieldOffset - InfHeader.Length;
 
             //used for record X3
-            int originalCurrentPosition = theCurrentPosition;
+            int originalCurrentPosition = theRecord.StartingPoint + InfHeader.Length;
 
             for (int loop = 0; loop < theRecordRevision.ParseFieldRules.Count; loop++) {
                 ParseFieldRule prField = (ParseFieldRule)theRecordRevision.ParseFieldRules[loop];

@@ -1134,10 +1134,10 @@ namespace MeldeNex.InfFiles.Core
 							object temp1 = j;
 							pv = (PossibleValue)field.ValueDescriptionMap[temp1];
 							
+							// A set bit with no map entry is listed with an empty description.
+							possVal = "";
 							if (pv != null)
 							{
-								// When a set bit has no map entry, possVal keeps the previous
-								// description, or the empty string if there was none.
 								possVal = pv.Description;
 							}
 							

@@ -149,13 +149,13 @@ namespace MeldeNex.InfFiles.Utilities
 				// Only the first event group supplies the run times and run name; later groups
 				// contribute data, parameters and resolutions only.
 				EventGroup firstEventGroup = (EventGroup)theEventGroups[0];
-				myStartRunTime = firstEventGroup.RunTime.ToString("HH:mm:ss", CultureInfo.CurrentCulture);
+				myStartRunTime = firstEventGroup.RunTime.ToString("HH:mm:ss", CultureInfo.InvariantCulture);
 
 				//calculate end time by adding elapsed time to start time
 				int addSeconds = (int)Math.Ceiling(firstEventGroup.ElapsedTime);
 				// The elapsed time is rounded up to whole seconds, so 12.2 seconds after 10:00:00
 				// gives an end time of 10:00:13.
-				myEndRunTime = firstEventGroup.RunTime.Add(new TimeSpan(0, 0, addSeconds)).ToString("HH:mm:ss", CultureInfo.CurrentCulture);
+				myEndRunTime = firstEventGroup.RunTime.Add(new TimeSpan(0, 0, addSeconds)).ToString("HH:mm:ss", CultureInfo.InvariantCulture);
 				myRunName = firstEventGroup.RunName;
 
 				//one event group, data array is 2 dimensional

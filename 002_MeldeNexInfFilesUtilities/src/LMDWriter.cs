@@ -215,8 +215,7 @@ namespace MeldeNex.InfFiles.Utilities
 
 				if (myIsScale)
 				{
-					// When scaling, every parameter reports the same bit depth, so $PnR and $PnB
-					// agree with the byte widths chosen in ScaleData.
+					// When scaling, every parameter reports the same bit depth.
 					useBits = myScaleBits;
 				}
 				else
@@ -224,9 +223,10 @@ namespace MeldeNex.InfFiles.Utilities
 					useBits =  (int)myDatalist.ADCResolutions[i];
 				}
 
-				// The range is 2^bits, so 10 bits gives $PnR of 1024.
+				// The range is 2^bits, so 10 bits gives $PnR of 1024. $PnB is the width each value
+				// takes in the data, the bits rounded up to whole bytes as in ScaleData: 10 gives 16.
 				text.Append(BuildText(LMDFileParameterNRange, Math.Pow(2, useBits).ToString(CultureInfo.CurrentCulture), i + 1));
-				text.Append(BuildText(LMDFileParameterNBits, useBits.ToString(CultureInfo.CurrentCulture), i + 1));
+				text.Append(BuildText(LMDFileParameterNBits, ((int)Math.Ceiling(useBits / 8.0) * 8).ToString(CultureInfo.CurrentCulture), i + 1));
 			}
 
 			//$BTIM - Time data collection starts
@@ -457,7 +457,7 @@ namespace MeldeNex.InfFiles.Utilities
 		/// </summary>
 		private string BuildText(string theType, string theValue)
 		{
-			return theType + LMDFileSeparator + theValue + LMDFileSeparator;
+			return theType + LMDFileSeparator + theValue.Replace(LMDFileSeparator, LMDFileSeparator + LMDFileSeparator) + LMDFileSeparator;
 		}
 
 		/// <summary>
@@ -469,7 +469,7 @@ namespace MeldeNex.InfFiles.Utilities
 		{
 			// This produces keys like "$P3N!name!", numbering the parameters from 1.
 			return LMDFileParameterNBeginning + theParameterNumber.ToString(CultureInfo.CurrentCulture) + theType +
-				LMDFileSeparator + theValue + LMDFileSeparator;
+				LMDFileSeparator + theValue.Replace(LMDFileSeparator, LMDFileSeparator + LMDFileSeparator) + LMDFileSeparator;
 		}
 	}
 }

@@ -472,8 +472,7 @@ namespace MeldeNex.InfFiles.XmlParsing
                 PossibleValue possibleValue = null;
 
                 // Inside a FieldIndex the index type overrides any Type attribute on the Value;
-                // myFieldIndexType is only cleared by the next FieldIndex, so Values in later
-                // fields still pick up the last index type seen.
+                // myFieldIndexType is cleared by the next FieldIndex or Field.
                 if (this.myFieldIndexType.Length > 0)
                 {
                     possibleValue = new PossibleValue(this.myPossibleValueValue, this.myPossibleValueDescription, this.myFieldIndexType);
@@ -556,6 +555,7 @@ namespace MeldeNex.InfFiles.XmlParsing
             this.myEventGroupsRunName = false;
             this.myEventGroupsElapsedTime = false;
             this.myHashMap = new HashMap();
+            this.myFieldIndexType = "";
             // The list is cleared rather than replaced, so if ParseFieldRule keeps this same
             // ArrayList, the previous field's dimensions are emptied too.
             this.myFieldDimensionArrayList.Clear();

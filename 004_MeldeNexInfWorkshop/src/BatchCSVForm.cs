@@ -208,26 +208,31 @@ namespace MeldeNex.InfWorkshop
    myBatchStatusBar.BeginExport ();
 
    //Iterate through each inputfile
-   foreach (string aFile in anInputFiles)
+   try
    {
-    Sample aSample = new Sample (aFile, myXmlParser);
+    foreach (string aFile in anInputFiles)
+    {
+     Sample aSample = new Sample (aFile, myXmlParser);
 
-    if (anArrayFields && (anExportMode == DialogResult.Yes))
-    {
-     aLine = DumpSampleVertically (aSample, aRecordFieldIndexes, aSampleIndex);
+     if (anArrayFields && (anExportMode == DialogResult.Yes))
+     {
+      aLine = DumpSampleVertically (aSample, aRecordFieldIndexes, aSampleIndex);
+     }
+     else
+     {
+      aLine = DumpSampleHorizontally (aSample, aRecordFieldIndexes, aSampleIndex);
+     }
+     // Only the sample with index 0 writes the heading row, so the headings come from the first
+     // file, and the column set is computed once for all files.
+     aSampleIndex++;
+     outStream.WriteLine (aLine);
+     myBatchStatusBar.IncrementProgress (aFile);
     }
-    else
-    {
-     aLine = DumpSampleHorizontally (aSample, aRecordFieldIndexes, aSampleIndex);
-    }
-    // Only the sample with index 0 writes the heading row, so the headings come from the first
-    // file, and the column set is computed once for all files.
-    aSampleIndex++;
-    outStream.WriteLine (aLine);
-    myBatchStatusBar.IncrementProgress (aFile);
    }
-
-   outStream.Close ();
+   finally
+   {
+    outStream.Close ();
+   }
 
    return true;
   }
@@ -367,7 +372,7 @@ namespace MeldeNex.InfWorkshop
      string aRecord = aRecordIndex.ToString (CultureInfo.CurrentCulture);
      int anInfFieldIndex = aIndex.InfFieldIndex;
 
-     if (aLine.Length == 0)
+     if (aIndex == theRecordFieldIndexes[0])
       aLine.Append (theSample.GetHorizontalLineTitleInformation (aRecord, anInfFieldIndex));
      else
      {
@@ -393,7 +398,7 @@ namespace MeldeNex.InfWorkshop
     string aRecord = aRecordIndex.ToString (CultureInfo.CurrentCulture);
     int anInfFieldIndex = aIndex.InfFieldIndex;
 
-    if (aLine.Length == 0)
+    if (aIndex == theRecordFieldIndexes[0])
      aLine.Append (theSample.GetHorizontalLineDataInformation (aRecord, anInfFieldIndex));
     else
     {

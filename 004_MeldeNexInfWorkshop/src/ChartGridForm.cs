@@ -130,7 +130,7 @@ namespace MeldeNex.InfWorkshop
 			// 
 			// mySaveFileDialog
 			// 
-			this.mySaveFileDialog.DefaultExt = "*.csv";
+			this.mySaveFileDialog.DefaultExt = "csv";
 			this.mySaveFileDialog.FileName = "datcontents.csv";
 			this.mySaveFileDialog.Filter = "CSV files|*.csv|All files|*.*";
 			//
@@ -285,25 +285,31 @@ namespace MeldeNex.InfWorkshop
 				// it.
 				StreamWriter writer = new StreamWriter(mySaveFileDialog.FileName, false);
 
-				for (int j = 0; j < theDataSet.Tables["theDataTable"].Rows.Count; j++)
+				try
 				{
-					for (int i = 0; i < theDataSet.Tables["theDataTable"].Columns.Count; i ++)
+					for (int j = 0; j < theDataSet.Tables["theDataTable"].Rows.Count; j++)
 					{
-						// The first cell of each row starts a new line; later cells are appended
-						// after a comma, so each output line has one field per column with no
-						// header row.
-						if (i == 0)
+						for (int i = 0; i < theDataSet.Tables["theDataTable"].Columns.Count; i ++)
 						{
-							data = (string) myDataGrid[j, i].ToString();
+							// The first cell of each row starts a new line; later cells are appended
+							// after a comma, so each output line has one field per column with no
+							// header row.
+							if (i == 0)
+							{
+								data = (string) myDataGrid[j, i].ToString();
+							}
+							else
+							{
+								data = data + "," + (string) myDataGrid[j, i].ToString();
+							}
 						}
-						else
-						{
-							data = data + "," + (string) myDataGrid[j, i].ToString();
-						}
+						writer.WriteLine(data);
 					}
-					writer.WriteLine(data);
 				}
-				writer.Close();
+				finally
+				{
+					writer.Close();
+				}
 				MessageBox.Show("File written", System.Windows.Forms.Application.ProductName);
 			}
 		}

@@ -112,9 +112,9 @@ namespace MeldeNex.InfWorkshop
 
 		private void FillTable(DataTable theDataTable, ArrayList theData, ArrayList theColumnTitles)
 		{
-			// theData[0] is read before anything else, so an empty list throws here. The type of
-			// the first item decides the layout for every row.
-			if (theData[0] is string[])
+			// The type of the first item decides the layout for every row; an empty list adds no
+			// rows.
+			if (theData.Count > 0 && theData[0] is string[])
 			{
 				for (int i = 0; i < theData.Count; i++)
 				{

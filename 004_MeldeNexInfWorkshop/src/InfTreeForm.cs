@@ -541,8 +541,9 @@ namespace MeldeNex.InfWorkshop
                 int recordIndex = -1;
                 int fieldIndex = -1;
                 GetRecordAndFieldIndicies(tagValue, out recordIndex, out fieldIndex);
-                // HDR fields carry a comma tag too, but they are not edited here.
-                if (myTreeView.SelectedNode.Parent.Text.Equals(HdrFileTreeDescriptor) == true)
+                // HDR fields carry a comma tag too, but they are not edited here. A bad HDR
+                // file's node text goes on after the descriptor.
+                if (myTreeView.SelectedNode.Parent.Text.StartsWith(HdrFileTreeDescriptor, StringComparison.Ordinal) == true)
                 {
                     return;
                 }
@@ -679,7 +680,7 @@ namespace MeldeNex.InfWorkshop
                 int fieldIndex = -1;
                 GetRecordAndFieldIndicies(tagValue, out recordIndex, out fieldIndex);
                 // if a Hdr record was double clicked
-                if (myTreeView.SelectedNode.Parent.Text.Equals(HdrFileTreeDescriptor) == true)
+                if (myTreeView.SelectedNode.Parent.Text.StartsWith(HdrFileTreeDescriptor, StringComparison.Ordinal) == true)
                 {
                     // HDR fields are read by field index alone, and the record part of the tag is
                     // not used.
@@ -856,7 +857,7 @@ namespace MeldeNex.InfWorkshop
                     System.Windows.Forms.MessageBox.Show("The data for this field was corrupted and can not be displayed.", Application.ProductName);
                     return;
                 }
-                for (int index = 0; index < resultList.Count - 1; index++)
+                for (int index = 0; index < resultList.Count; index++)
                 {
                     string item = resultList[index].ToString();
                     if (item.Equals("NaN", StringComparison.Ordinal))

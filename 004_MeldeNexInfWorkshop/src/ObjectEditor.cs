@@ -70,12 +70,15 @@ namespace MeldeNex.InfWorkshop
             if( myService != null )
                 {
                 // Our editor
-                ObjectEditorForm myForm = new ObjectEditorForm( theValue, context );
-                // The dialog result and EditedValue are never read here.
-                myService.ShowDialog( myForm );
+                using( ObjectEditorForm myForm = new ObjectEditorForm( theValue, context ) )
+                    {
+                    // On OK the text typed into the form becomes the value, converted to the
+                    // property's type.
+                    if( myService.ShowDialog( myForm ) == DialogResult.OK )
+                        theValue = context.PropertyDescriptor.Converter.ConvertFromString( (string) myForm.EditedValue );
+                    }
                 }
 
-            // Hands back the base result rather than anything typed into the form.
             return base.EditValue( context, provider, theValue );
             }
 

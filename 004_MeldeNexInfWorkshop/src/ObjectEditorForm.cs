@@ -13,20 +13,19 @@ namespace MeldeNex.InfWorkshop
     public class ObjectEditorForm : Form
         {
         /// <summary>
-        /// Read-only and only ever null in this class, since nothing assigns myEditedValue.
+        /// The text typed into the form.
         /// </summary>
         public object EditedValue
             {
             get
                 {
-                return myEditedValue;
+                return myValueTextBox.Text;
                 }
             // set not provided
             }
         private System.ComponentModel.Container myComponents = null;
         private System.Windows.Forms.Button myCancelButton;
         private System.Windows.Forms.Button myCloseButton;
-		private object myEditedValue = null;
 		private System.Windows.Forms.TextBox myValueTextBox;
 		private System.Windows.Forms.Label myTypeLabel1;
 		private System.Windows.Forms.Label myTypeLabel2;

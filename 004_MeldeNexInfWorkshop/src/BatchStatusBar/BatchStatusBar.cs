@@ -83,10 +83,9 @@ namespace MeldeNex.InfWorkshop.BatchStatusBar
                 // At or below Minimum nothing is filled and the base drawing runs instead.
                 if (aProgressPanel.Value > aProgressPanel.Minimum)
                 {
-                    // Fill width is Value/Maximum of the panel width, e.g. 25 of 100 on a
-                    // 200-pixel panel fills 50 pixels. Minimum is ignored here, so a nonzero
-                    // Minimum skews the ratio.
-                    int aWidth = (int) (aProgressPanel.Value / (double) aProgressPanel.Maximum * aProgressPanel.Width);
+                    // Fill width is the share of Minimum..Maximum that Value has reached, e.g. 25
+                    // of 0..100 on a 200-pixel panel fills 50 pixels.
+                    int aWidth = (int) ((aProgressPanel.Value - aProgressPanel.Minimum) / (double) (aProgressPanel.Maximum - aProgressPanel.Minimum) * aProgressPanel.Width);
 
                     Rectangle aRectangle = theStatusBarDrawItemEventArgs.Bounds;
 
@@ -96,8 +95,10 @@ namespace MeldeNex.InfWorkshop.BatchStatusBar
 
                     // Only the Width is narrowed; the fill keeps the panel's left edge and full
                     // height.
-                    theStatusBarDrawItemEventArgs.Graphics.FillRegion(aBrush, new Region(aRectangle));
+                    Region aRegion = new Region(aRectangle);
+                    theStatusBarDrawItemEventArgs.Graphics.FillRegion(aBrush, aRegion);
 
+                    aRegion.Dispose();
                     aBrush.Dispose();
                 }
                 else

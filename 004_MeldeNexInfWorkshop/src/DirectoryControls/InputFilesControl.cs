@@ -302,8 +302,8 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
             Cursor = Cursors.Default;
 
             InputFilesChoiceChangedEventArgs aDisplayedFilesListChangedEventArgs = new InputFilesChoiceChangedEventArgs(myListBox.Items.Count);
-            // Raised with no null check, so a handler must be attached before the folder changes.
-            InputFilesChoiceChanged(this, aDisplayedFilesListChangedEventArgs);
+            if (InputFilesChoiceChanged != null)
+                InputFilesChoiceChanged(this, aDisplayedFilesListChangedEventArgs);
         }
 
         private void myInputDriveListBox_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -323,10 +323,12 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
                 Cursor = Cursors.Default;
 
                 InputFilesChoiceChangedEventArgs aDisplayedFilesListChangedEventArgs = new InputFilesChoiceChangedEventArgs(myListBox.Items.Count);
-                InputFilesChoiceChanged(this, aDisplayedFilesListChangedEventArgs);
+                if (InputFilesChoiceChanged != null)
+                    InputFilesChoiceChanged(this, aDisplayedFilesListChangedEventArgs);
             }
             catch (IOException)
             {
+                Cursor = Cursors.Default;
                 MessageBox.Show("Drive not available please try again.", Application.ProductName);
             }
         }
@@ -338,7 +340,8 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
             PopulateFiles();
 
             InputFilesChoiceChangedEventArgs aDisplayedFilesListChangedEventArgs = new InputFilesChoiceChangedEventArgs(myListBox.Items.Count);
-            InputFilesChoiceChanged(this, aDisplayedFilesListChangedEventArgs);
+            if (InputFilesChoiceChanged != null)
+                InputFilesChoiceChanged(this, aDisplayedFilesListChangedEventArgs);
         }
 
         private void ListBoxSelectedIndexChanged(object sender, System.EventArgs e)
@@ -346,7 +349,8 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
             InputFilesChoiceChangedEventArgs anInputFilesChoiceChangedEventArgs = new InputFilesChoiceChangedEventArgs(myListBox.SelectedItems.Count);
             // Reports the selected count, not the listed count used by the folder and drive
             // handlers.
-            InputFilesChoiceChanged(this, anInputFilesChoiceChangedEventArgs);
+            if (InputFilesChoiceChanged != null)
+                InputFilesChoiceChanged(this, anInputFilesChoiceChangedEventArgs);
         }
 
         private void ListBoxKeyDown(object sender, System.Windows.Forms.KeyEventArgs e)

@@ -409,9 +409,9 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
 			if (changed)
 			{
 				// Raised only when at least one new entry was added, and it passes the total
-				// count. Listeners must be attached first, because the event is invoked without a
-				// null check.
-				FilesListBoxCountChanged(this, myFilesListBox.Items.Count);
+				// count.
+				if (FilesListBoxCountChanged != null)
+					FilesListBoxCountChanged(this, myFilesListBox.Items.Count);
 			}
 		}
 
@@ -497,7 +497,7 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
 			foreach (string filename in filenames)
 			{
 				//Check to see that type of file is correct
-				String theExtension = Path.GetExtension(filename).ToUpper(CultureInfo.CurrentCulture);
+				String theExtension = Path.GetExtension(filename).ToUpper(CultureInfo.InvariantCulture);
 				// Files whose extension is not in the allowed list are skipped.
 				if (myAllowableExtensions.Contains(theExtension))
 				{
@@ -544,7 +544,7 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
 		private void MyFilesListBoxDragDrop(object sender, System.EventArgs e)
 		{
 			// if an item was selected, fire the double clicked event
-			if (myFilesListBox.SelectedItem != null)
+			if (myFilesListBox.SelectedItem != null && FileDoubleClicked != null)
 			{
 				FileDoubleClicked(this, myFilesListBox.SelectedItem.ToString());
 			}
@@ -588,7 +588,7 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
 			}
 		
 			// send the appropriate message if the list changed
-			if (listBoxChanged)
+			if (listBoxChanged && FilesListBoxCountChanged != null)
 			{
 				FilesListBoxCountChanged(this, myFilesListBox.Items.Count);				
 			}
@@ -596,7 +596,8 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
 
 		private void OutputTextBoxTextChanged(object sender, System.EventArgs e)
 		{
-			OutputLocationChanged(this, myOutputTextBox.Text);
+			if (OutputLocationChanged != null)
+				OutputLocationChanged(this, myOutputTextBox.Text);
 		}
 
 		/// <summary>
@@ -606,7 +607,8 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
 		private void FilesListBoxSelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			//Fire an event to indicate the list box has changed
-			FilesListBoxCountChanged(this, myFilesListBox.SelectedItems.Count);
+			if (FilesListBoxCountChanged != null)
+				FilesListBoxCountChanged(this, myFilesListBox.SelectedItems.Count);
 		}	
 	}
 }

@@ -201,6 +201,9 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
 				myOutputDirListBox.Path = myOutputDriveListBox.Drive;
 				//Keep track of where we are
 				myPath = myOutputDirListBox.Path;
+				// A file name already typed moves to the new folder.
+				if (myOutputFilenameTextBox.Text.Length > 0)
+					myOutputFilenameTextBox_TextChanged(sender, e);
 
 			}
 			catch ( System.IO.IOException ) 
@@ -228,19 +231,24 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
 			OutputFilenameChangedEventArgs args = new OutputFilenameChangedEventArgs(myFilename.Length);
 			
 			// Let our listeners know the size of the box has changed
-			OutputFilenameChangedEvent(this,args);
+			if (OutputFilenameChangedEvent != null)
+				OutputFilenameChangedEvent(this,args);
 		}
 
 		private void OutputDirListBoxSelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			//Keep track of where we are
 			myPath = myOutputDirListBox.Path;
+			if (myOutputFilenameTextBox.Text.Length > 0)
+				myOutputFilenameTextBox_TextChanged(sender, e);
 		}
 
 		private void OutputDirListBoxDoubleClick(object sender, System.EventArgs e)
 		{
 			//Keep track of where we are
 			myPath = myOutputDirListBox.Path;		
+			if (myOutputFilenameTextBox.Text.Length > 0)
+				myOutputFilenameTextBox_TextChanged(sender, e);
 		}
 	}
 }
