@@ -116,7 +116,8 @@ namespace MeldeNex.InfWorkshop.Tests
 				PropertyForm aForm = Application.OpenForms.OfType<PropertyForm>().FirstOrDefault();
 				if (aForm == null) return;
 				Application.Idle -= aTyping;
-				GridItem aRoot = ((PropertyGrid)Get(aForm, "myPropertyGrid")).SelectedGridItem;
+				PropertyGrid aGrid = (PropertyGrid)Get(aForm, "myPropertyGrid");
+				GridItem aRoot = aGrid.SelectedGridItem;
 				while (aRoot.Parent != null) aRoot = aRoot.Parent;
 				GridItem aValue = aRoot.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).Single(i => i.Label == "Value");
 				if (theDialog)
@@ -132,7 +133,7 @@ namespace MeldeNex.InfWorkshop.Tests
 					};
 					Application.Idle += anOk;
 					aValue.Select();
-					object aGridView = Get(Get(aForm, "myPropertyGrid"), "property_grid_view");
+					object aGridView = Get(aGrid, "property_grid_view");
 					aGridView.GetType().GetMethod("DialogButtonClicked", Private).Invoke(aGridView, new object[] { null, EventArgs.Empty });
 				}
 				else if ((bool)aValue.GetType().GetProperty("IsEditable").GetValue(aValue, null))
