@@ -178,11 +178,11 @@ namespace MeldeNex.InfFiles.Utilities
 					//copies from a[][] to b[][]
 					for (int i = 0; i < tempData.Length; i++)
 					{
-						object[] d1 = (object[])tempData.GetValue(i);
+						object[] eventValues = tempData[i];
 
-						for (int j = 0; j < d1.Length; j++)
+						for (int j = 0; j < eventValues.Length; j++)
 						{
-							data[j][i] = d1[j];
+							data[j][i] = eventValues[j];
 						}
 					}
 
@@ -209,21 +209,21 @@ namespace MeldeNex.InfFiles.Utilities
 				{
 					myMultipleEventGroups = true;
 
-					foreach (EventGroup eventGroupSet in theEventGroups)
+					foreach (EventGroup eventGroup in theEventGroups)
 					{
 						// Each group's data stays unflattened as one list entry; the writer reads
 						// only element [0] of each event row, so each group acts as one parameter.
-						myData.Add((object[][])eventGroupSet.GetData());
-						FillParameters(eventGroupSet);
+						myData.Add(eventGroup.GetData());
+						FillParameters(eventGroup);
 
 						if (myTotalEvents == -1)
 						{
 							// Only the first group's TotalEvents is kept; the other groups are
 							// taken to hold the same number of events.
-							myTotalEvents = eventGroupSet.TotalEvents;
+							myTotalEvents = eventGroup.TotalEvents;
 						}
 
-						myADCResolutions.Add(eventGroupSet.ADCResolution);
+						myADCResolutions.Add(eventGroup.ADCResolution);
 					}
 				}
 			}

@@ -73,10 +73,10 @@ namespace MeldeNex.InfFiles.Utilities
 
 			mySpaces = mySpaces.PadLeft(SpacesLength, PaddingCharacter);
 			myDatalist = theDatalist;
-			string tempStr = Path.GetFileName(myDatalist.Filename);
+			string datFileName = Path.GetFileName(myDatalist.Filename);
 
 			//appends the path, the orginal file name, the list name to get new file path and name
-			myFilename = theFilePath + "\\" + tempStr.Substring(0, tempStr.ToUpper(CultureInfo.CurrentUICulture).IndexOf(".DAT")) + "_" + 
+			myFilename = theFilePath + "\\" + datFileName.Substring(0, datFileName.ToUpper(CultureInfo.CurrentUICulture).IndexOf(".DAT")) + "_" + 
 				myDatalist.Name + ".lmd";
 
 			WriteFile();
@@ -89,13 +89,13 @@ namespace MeldeNex.InfFiles.Utilities
 		/// </summary>
 		private void WriteFile()
 		{
-			FileStream tempFile = null;
+			FileStream lmdFile = null;
 			BinaryWriter binaryWriter = null;
 
 			// create new file
 			try
 			{
-				tempFile = new FileStream(myFilename, FileMode.Create, FileAccess.Write);
+				lmdFile = new FileStream(myFilename, FileMode.Create, FileAccess.Write);
 			}
 			catch (Exception ex)
 			{
@@ -105,11 +105,11 @@ namespace MeldeNex.InfFiles.Utilities
 			// create binary writer
 			try
 			{ 
-				binaryWriter = new BinaryWriter(tempFile);
+				binaryWriter = new BinaryWriter(lmdFile);
 			}
 			catch (Exception ex)
 			{
-				tempFile.Close();
+				lmdFile.Close();
 				throw ex;
 			}
 
@@ -147,7 +147,7 @@ namespace MeldeNex.InfFiles.Utilities
 			{
 				binaryWriter.Flush();
 				binaryWriter.Close();
-				tempFile.Close();
+				lmdFile.Close();
 			}           
 		}
 
@@ -167,24 +167,23 @@ namespace MeldeNex.InfFiles.Utilities
 
 			//we are padding the header section because we need to measure the length
 			//and fill in the strings with numbers that have a certainl length
-			length = 122 + myTextSection.Length - 1;
+			length = TextBeginning + myTextSection.Length - 1;
 			// Each offset is right-aligned in an 8-character field, so any value above 99999999
 			// would overflow the field and push everything after it out of place.
 			header.Append(length.ToString(CultureInfo.CurrentCulture).PadLeft(ByteOffsetFieldLength, PaddingCharacter));
-			length = 122 + myTextSection.Length;
+			length = TextBeginning + myTextSection.Length;
 			header.Append(length.ToString(CultureInfo.CurrentCulture).PadLeft(ByteOffsetFieldLength, PaddingCharacter));
-			length = 122 + myTextSection.Length - 1 + myDataSection.Length;
+			length = TextBeginning + myTextSection.Length - 1 + myDataSection.Length;
 			header.Append(length.ToString(CultureInfo.CurrentCulture).PadLeft(ByteOffsetFieldLength, PaddingCharacter));
-			length = 122 + myTextSection.Length + myDataSection.Length;
+			length = TextBeginning + myTextSection.Length + myDataSection.Length;
 			header.Append(length.ToString(CultureInfo.CurrentCulture).PadLeft(ByteOffsetFieldLength, PaddingCharacter));
-			length = 122 + myTextSection.Length + myDataSection.Length;
+			length = TextBeginning + myTextSection.Length + myDataSection.Length;
 			header.Append(length.ToString(CultureInfo.CurrentCulture).PadLeft(ByteOffsetFieldLength, PaddingCharacter));
 			// The 64 trailing spaces bring the header to 10 + 8*6 + 64 = 122 bytes, which matches
 			// the text offset of 122 written just above.
 			header.Append(mySpaces);
 			
 			//create array with header info
-			myHeaderSection = new byte[header.Length];
 			myHeaderSection = DataConversion.GetByteArray(header.Length, new DataTypeString(), new DataTypeString(), header.ToString(), true, 0);
 		}
 
@@ -245,7 +244,6 @@ namespace MeldeNex.InfFiles.Utilities
 			text.Append(mySpaces);
 
 			//create array with text info
-			myTextSection = new byte[text.Length];
 			myTextSection = DataConversion.GetByteArray(text.Length, new DataTypeString(), new DataTypeString(), text.ToString(), true, 0);
 		}
 
@@ -319,8 +317,7 @@ namespace MeldeNex.InfFiles.Utilities
 			// loop through data with correct sizes
 			for (int i = 0; i < myDatalist.Data.Count; i++)
 			{
-				ArrayList outArray = myDatalist.Data;
-				tempInfo[i] = (object[])outArray[i];
+				tempInfo[i] = (object[])myDatalist.Data[i];
 				tempFinalInfo[i] = new object[tempInfo[i].Length];
 
 				for (int j = 0; j < tempInfo[i].Length; j++)

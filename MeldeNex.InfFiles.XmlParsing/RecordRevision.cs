@@ -56,7 +56,7 @@ namespace MeldeNex.InfFiles.XmlParsing
             }
         }
 
-        public void AddParseFieldRules(ParseFieldRule theParseFieldRule)
+        public void AddParseFieldRule(ParseFieldRule theParseFieldRule)
         {
             this.myParseFieldRules.Add(theParseFieldRule);
         }

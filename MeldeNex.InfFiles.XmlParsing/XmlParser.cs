@@ -217,18 +217,18 @@ namespace MeldeNex.InfFiles.XmlParsing
         /// <summary>
         /// Gets the parse description.
         /// </summary>
-        /// <param name="theRecordIndex">Index of the record.</param>
+        /// <param name="theRecordId">Id of the record.</param>
         /// <param name="theFieldIndex">Index of the field.</param>
-        public string GetParseDescription(string theRecordIndex, int theFieldIndex)
+        public string GetParseDescription(string theRecordId, int theFieldIndex)
         {
             // -1 asks for the record's own description instead of a field's.
             if (theFieldIndex == -1)
             {
-                return this.myParseRecordRules[theRecordIndex].Description;
+                return this.myParseRecordRules[theRecordId].Description;
             }
 
             int index = 0;
-            ParseRecordRule parseRecordRule = this.myParseRecordRules[theRecordIndex];
+            ParseRecordRule parseRecordRule = this.myParseRecordRules[theRecordId];
 
             // Field indexes run across all revisions of the record in order; for example, with
             // revisions of 3 and 2 fields, index 4 is the second field of the second revision.
@@ -290,7 +290,7 @@ namespace MeldeNex.InfFiles.XmlParsing
 
             for (int i = 0; i < this.myFieldArrayList.Count; i++)
             {
-                recordRevision.AddParseFieldRules(((ParseFieldRule)this.myFieldArrayList[i]));
+                recordRevision.AddParseFieldRule(((ParseFieldRule)this.myFieldArrayList[i]));
             }
 
             this.myRevisionArrayList.Add(recordRevision);
