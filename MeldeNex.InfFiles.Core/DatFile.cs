@@ -26,15 +26,15 @@ namespace MeldeNex.InfFiles.Core {
 			catch ( FileNotFoundException ) {
 				throw new FileNotFoundException();
 			}
-			BinaryReader theInputStream = new BinaryReader(myInputStream);
+			BinaryReader theReader = new BinaryReader(myInputStream);
 			myFileLength				= myInputStream.Length;
 			long theCalculatedFileLength = CalculateFileLength(theEventGroups);
 			// Groups expecting no data but a file that is not empty are treated as a mismatch.
 			if (theCalculatedFileLength == 0  && myFileLength > 0) {
-				theInputStream.Close();
+				theReader.Close();
 				throw new DatFileSizeMismatchException(myFileLength,theCalculatedFileLength);
 			}if (myFileLength < theCalculatedFileLength) {
-				theInputStream.Close();
+				theReader.Close();
 				throw new DatFileSizeMismatchException(myFileLength,theCalculatedFileLength);
 			}
 			// A file longer than expected is still accepted; the extra bytes are ignored and only
@@ -48,7 +48,7 @@ namespace MeldeNex.InfFiles.Core {
 			int numBytes				= 0;
 			int totalBytes				= 0;
 			try {
-				while ((numBytes = theInputStream.Read(this.myByteArray, totalBytes, myBufferLength)) > 0) {
+				while ((numBytes = theReader.Read(this.myByteArray, totalBytes, myBufferLength)) > 0) {
 					totalBytes += numBytes;
 				}
 			}
@@ -56,7 +56,7 @@ namespace MeldeNex.InfFiles.Core {
 				throw new ArgumentException();
 			}
 			finally {			
-				theInputStream.Close();
+				theReader.Close();
 			}
 			for (int i=0; i < theEventGroups.Count; i++) {
 				myEventGroups.Add(theEventGroups[i]);
@@ -69,10 +69,10 @@ namespace MeldeNex.InfFiles.Core {
 	
 			long fileLength = 0;
 			for (int i = 0; i < theEventGroups.Count; i++) {
-				EventGroup relEvGroup = (EventGroup) theEventGroups[i];
+				EventGroup eventGroup = (EventGroup) theEventGroups[i];
 				// Each value takes whole bytes, rounded up; 1000 events by 4 values at 12-bit
 				// resolution gives 1000*4*2 = 8000 bytes.
-				fileLength += (relEvGroup.TotalEvents * relEvGroup.DataFormat * (long) Math.Ceiling(relEvGroup.ADCResolution / 8.0));
+				fileLength += (eventGroup.TotalEvents * eventGroup.DataFormat * (long) Math.Ceiling(eventGroup.ADCResolution / 8.0));
 			}
 		return fileLength;
 

@@ -9,29 +9,29 @@ namespace MeldeNex.InfFiles.Core {
 		/// Turns a typed value into its byte form. Only string data is bounded by theSize; numeric
 		/// types return BitConverter's own length (2, 4, 8 or 1 bytes), whatever theSize is.
 		/// </summary>
-		public static byte[] GetByteArray(int theSize, DataType theType,  DataType theDisplayType, object theValue, bool theUnicode, int theRightShift)
+		public static byte[] GetByteArray(int theSize, DataType theType,  DataType theDisplayType, object theValue, bool theSingleByteChars, int theRightShift)
 		{		
 			byte[] theByteArray = new byte[theSize];	
 			// Byte fields shown as strings are written with the string path, matching how
 			// ReadByteType decodes multi-byte byte fields as ASCII text.
 			if (theType.IsA(DT.String) || (theType.IsA(DT.Byte) && theDisplayType.IsA(DT.String)))	{
 				System.Text.StringBuilder stringBuilder = new StringBuilder(theValue.ToString());
-				byte[] theUnicodeByteArray = new byte[2];
+				byte[] theCharBytes = new byte[2];
 				int index = 0;
 				// index runs ahead of i by one extra step for each character written as two bytes,
 				// so two-byte output fills theSize bytes with only about theSize/2 characters; a
 				// character whose two bytes no longer fit is left out.
 				for (int i = 0; i < theSize;	++i, ++index) {
-					if	(i < stringBuilder.Length && (theUnicode || index + 1 < theSize)) {
-						theUnicodeByteArray = BitConverter.GetBytes(stringBuilder[i]);
-						if	(theUnicode) {
-							theByteArray[index] = theUnicodeByteArray[0];
+					if	(i < stringBuilder.Length && (theSingleByteChars || index + 1 < theSize)) {
+						theCharBytes = BitConverter.GetBytes(stringBuilder[i]);
+						if	(theSingleByteChars) {
+							theByteArray[index] = theCharBytes[0];
 						}
 						else {
-							theByteArray[index] = theUnicodeByteArray[0];
+							theByteArray[index] = theCharBytes[0];
 							// Low byte first, as BitConverter gives it on little-endian machines;
 							// the 'A' character becomes 0x41, 0x00.
-							theByteArray[++index] = theUnicodeByteArray[1];	
+							theByteArray[++index] = theCharBytes[1];	
 						}
 					}
 					else {

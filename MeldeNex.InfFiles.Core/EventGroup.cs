@@ -63,12 +63,12 @@ namespace MeldeNex.InfFiles.Core {
 
 		public	ArrayList				NonBlankParameters			{ 
 			get { 
-				ArrayList nonBlankParmas = new ArrayList();
+				ArrayList nonBlankParams = new ArrayList();
 				foreach (string parameter in myParameters)  {
 					if (parameter.Trim().Length > 0)
-						nonBlankParmas.Add(parameter);
+						nonBlankParams.Add(parameter);
 				}
-				return nonBlankParmas; 
+				return nonBlankParams; 
 			}
 		}
 		public EventGroup ( int			theDataFormat, int		theADCResolution,
@@ -113,7 +113,7 @@ namespace MeldeNex.InfFiles.Core {
 // Two methods of obtaining Instrument Type (MeasurementType) 
 // 1. As indicated in the Format Document, the Unit Type is accessed from the
 // Variable found where the variable name attribute has a value = "UNIT_TYPE".
-			  myInstrumentType			= (FillVariableName(myUnitTypeDescriptionKey));
+			  myInstrumentType			= (GetVariableDescription(myUnitTypeDescriptionKey));
 // 2. The second Method for obtaining this value is to get it as indicated in the 
 // Format Document from Event Group Variable where the variable name attribute = "DATA_TYPE".
 // When exactly one parameter is filled, the base name is built from that value and
@@ -135,14 +135,14 @@ namespace MeldeNex.InfFiles.Core {
 				try {
 					// The prefix keeps its trailing "."; "WBC.X" gives "<datatype>.WBC.", and a
 					// parameter with no "." gives "<datatype>." with nothing after it.
-					myBaseName				= FillVariableName(myDataTypeDescriptionKey) + "." + theParameter.Substring(0,theParameter.IndexOf(".") + 1);
+					myBaseName				= GetVariableDescription(myDataTypeDescriptionKey) + "." + theParameter.Substring(0,theParameter.IndexOf(".") + 1);
 				}
 				catch ( ArgumentOutOfRangeException ) {
 					myBaseName					= "";
 				}
 			}
 			else {
-				myBaseName						= FillVariableName(myDataTypeDescriptionKey);
+				myBaseName						= GetVariableDescription(myDataTypeDescriptionKey);
 			}
 
 // Parse this Event group's RunTime and Runname Attributes.
@@ -214,7 +214,7 @@ namespace MeldeNex.InfFiles.Core {
 		/// Looks the key up among the variable names, then maps that variable's value to its text
 		/// through the HashMap; gives "" when the name is missing.
 		/// </summary>
-		private			string				FillVariableName(string	theKey) {
+		private			string				GetVariableDescription(string	theKey) {
 							int					currentPos = myVariableNames.IndexOf(theKey);
 							if (currentPos != -1 ) {
 								string theVariableValue = myVariableValues[currentPos].ToString();

@@ -142,7 +142,7 @@ namespace MeldeNex.InfFiles.Core {
 			mySubType		= DataType.Byte;
 			if (theParseFieldRule.Dimensions > 0) {
 				myDimensionCapacities.Add(theParseFieldRule.GetDimensionCapacity(0));
-				for (int i = 0; i < (theParseFieldRule.Size/1); i++) {
+				for (int i = 0; i < theParseFieldRule.Size; i++) {
 					myArrayList.Add(myByteArray[theCurrentPosition]);
 					theCurrentPosition += 1;
 				}

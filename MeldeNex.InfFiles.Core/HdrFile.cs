@@ -59,18 +59,18 @@ namespace MeldeNex.InfFiles.Core {
 			catch ( FileNotFoundException ) {
 				throw new FileNotFoundException();
 			}
-			BinaryReader theInputStream = new BinaryReader(myInputStream);
+			BinaryReader theReader = new BinaryReader(myInputStream);
 			myFileLength				= myInputStream.Length;
 			myByteArray					= new byte[myInputStream.Length + myBufferLength];
 			int numBytes				= 0;
 			int totalBytes				= 0;
 			try {
-				while ((numBytes = theInputStream.Read(this.myByteArray, totalBytes, myBufferLength)) > 0) {
+				while ((numBytes = theReader.Read(this.myByteArray, totalBytes, myBufferLength)) > 0) {
 					totalBytes += numBytes;
 				}
 			}
 			finally {
-				theInputStream.Close();
+				theReader.Close();
 			}
 
 			ParseRecordRule theHdrParseRule = theXmlParser.HdrParseRule;
@@ -86,8 +86,8 @@ namespace MeldeNex.InfFiles.Core {
 			if (theCheckValues && myFileLength % theBodyLength != 0) {
 				throw new ArgumentException("HDR file length " + myFileLength + " is not a multiple of " + theBodyLength);
 			}
-			long theBodies = Math.Max(1, myFileLength / theBodyLength);
-			for (int i = 0; i < theBodies; i++) {
+			long theBodyCount = Math.Max(1, myFileLength / theBodyLength);
+			for (int i = 0; i < theBodyCount; i++) {
 				ReadBody(i * theBodyLength, theParseFieldRules, theDatFileSize, theCheckValues);
 			}
 		}

@@ -62,7 +62,7 @@ namespace MeldeNex.InfFiles.Core {
             BinaryReader binaryread = new BinaryReader(myInputStream);
 
             myFileLength = myInputStream.Length;
-            myByteArray = new byte[myInputStream.Length + 1024];
+            myByteArray = new byte[myInputStream.Length + myBufferLength];
 
             int length;
             int ptr = 0;
@@ -139,7 +139,6 @@ namespace MeldeNex.InfFiles.Core {
             if (field.DataType.IsA(DT.Array)) {
                 DataType sub = field.SubType;
                 fieldsize = field.SubType.Size;
-                data = new byte[fieldsize];
                 data = DataConversion.GetByteArray(fieldsize, sub, sub, theNewValue, true, 0);
                 dataptr = rec.StartingPoint + rec[theFieldIndex].Offset + (theVectorIndex * sub.Size); 
                 for (int idx = 0; idx < data.Length; idx++) {
@@ -149,7 +148,6 @@ namespace MeldeNex.InfFiles.Core {
             }
             else {
                 fieldsize = field.Size;
-                data = new byte[fieldsize];
                 data = DataConversion.GetByteArray(fieldsize, field.DataType, field.DisplayType, theNewValue, true, 0);
                 fieldoffset = rec.StartingPoint + rec[theFieldIndex].Offset;
                 for (int idx = 0; idx < data.Length; idx++) {
@@ -160,8 +158,7 @@ namespace MeldeNex.InfFiles.Core {
 
             // Update CRC
             short crc = (short)(RecalculateCRC(rec));
-            byte[] crcbytes = new byte[2];
-            crcbytes = DataConversion.GetByteArray(2, DataType.Int16, DataType.Int16, crc, true, 0);
+            byte[] crcbytes = DataConversion.GetByteArray(2, DataType.Int16, DataType.Int16, crc, true, 0);
             int crcoffset = rec.StartingPoint;
             for (int idx = 0; idx < 2; idx++) {
                 myByteArray[crcoffset] = crcbytes[idx];
@@ -172,16 +169,16 @@ namespace MeldeNex.InfFiles.Core {
             BinaryWriter binarywrite = new BinaryWriter(outfilestream);
 
             int offset = 0;
-            long fs = myFileLength;
+            long bytesLeft = myFileLength;
             try {
                 while (offset < myFileLength) {
-                    if (fs < 1024) {
-                        binarywrite.Write(myByteArray, offset, (int)fs);
+                    if (bytesLeft < myBufferLength) {
+                        binarywrite.Write(myByteArray, offset, (int)bytesLeft);
                         break;
                     }
                     binarywrite.Write(myByteArray, offset, myBufferLength);
                     offset = offset + myBufferLength;
-                    fs = fs - 1024;
+                    bytesLeft = bytesLeft - myBufferLength;
                 }
             }
             catch (System.IO.IOException) {
@@ -306,13 +303,11 @@ namespace MeldeNex.InfFiles.Core {
             }
 
             // The specification definition is read in as a string in order to display ASCII characters
-            int tempLen = mySpecificationDefinitionLength;
-            byte[] theSpecificationDefinition = new byte[tempLen];
-            System.Buffer.BlockCopy(myByteArray, theCurrentPosition, theSpecificationDefinition, 0, tempLen);
+            byte[] theSpecificationDefinition = new byte[mySpecificationDefinitionLength];
+            System.Buffer.BlockCopy(myByteArray, theCurrentPosition, theSpecificationDefinition, 0, mySpecificationDefinitionLength);
             string asciiString = System.Text.Encoding.ASCII.GetString(theSpecificationDefinition);
-            object theSpecificationDefinitionValue = (object)asciiString;
 
-            Field field = new Field(myUnknownRecordInstrumentDataFieldName, theSpecificationDefinitionValue, myUnknownRecordSpecificationDefinitionDescription, DataType.String, mySpecificationDefinitionLength, theCurrentPosition - rec.StartingPoint, false, new Hashtable(), DataType.String, DataType.String, new ArrayList(), false);
+            Field field = new Field(myUnknownRecordInstrumentDataFieldName, asciiString, myUnknownRecordSpecificationDefinitionDescription, DataType.String, mySpecificationDefinitionLength, theCurrentPosition - rec.StartingPoint, false, new Hashtable(), DataType.String, DataType.String, new ArrayList(), false);
             theCurrentPosition += mySpecificationDefinitionLength;
 
             // Next, read the rest
@@ -324,10 +319,9 @@ namespace MeldeNex.InfFiles.Core {
                 for (int theTempCurrentPosition = theCurrentPosition; theTempCurrentPosition < theCurrentPosition + theLenNotRead; theTempCurrentPosition++) {
                    theInstrumentData.Add(myByteArray[theTempCurrentPosition]);
                 }
-                object theInstrumentDataValue = (object)theInstrumentData;
                 ArrayList vectorDim = new ArrayList();
                 vectorDim.Add(1);
-                Field instrumentDataField = new Field(myUnknownRecordInstrumentDataFieldName, theInstrumentDataValue, myUnknownRecordInstrumentDataDescription, DataType.Array, theLenNotRead, theCurrentPosition - rec.StartingPoint, false, new Hashtable(), DataType.Byte, DataType.Byte, vectorDim, false);
+                Field instrumentDataField = new Field(myUnknownRecordInstrumentDataFieldName, theInstrumentData, myUnknownRecordInstrumentDataDescription, DataType.Array, theLenNotRead, theCurrentPosition - rec.StartingPoint, false, new Hashtable(), DataType.Byte, DataType.Byte, vectorDim, false);
                 rec.AddField(field);
                 rec.AddField(instrumentDataField);
                 theCurrentPosition += theLenNotRead;
@@ -349,8 +343,8 @@ namespace MeldeNex.InfFiles.Core {
             ArrayList theDatEventGroupVariableNames = new ArrayList();
             ArrayList theDatEventGroupVariableValues = new ArrayList();
             HashMap theDatEventGroupHashMap = new HashMap();
-            string theDatRun = "";
-            string theDatName = "";
+            string theDatRunTime = "";
+            string theDatRunName = "";
             float theDatElapsedTime = 0;
             int currentPosition = 0;
             while (currentPosition <= myByteArray.Length - InfHeader.Length) {
@@ -406,11 +400,11 @@ namespace MeldeNex.InfFiles.Core {
                 myRecord.Description = rr.Description;
 
                 // Check to see if this is a wrong legacy record that is padded to the left
-                bool recordLengthHorLessThanEarliestRev = false;
+                bool recordLongerThanLatestRevision = false;
                 int currentPositionStart = currentPosition;
                 RecordRevision latestRevision = rr.Revisions[rr.Revisions.Count - 1] as RecordRevision;
                 if (!rr.HasRecordDefinedFields() && myInfHeader.RecordLength > latestRevision.Length) {
-                    recordLengthHorLessThanEarliestRev = true;
+                    recordLongerThanLatestRevision = true;
                 }
 
                 for (int loop = 0; loop < rr.Revisions.Count; loop++) {
@@ -419,16 +413,16 @@ namespace MeldeNex.InfFiles.Core {
                         // Special case where the file was created on a legacy instrument
             // When creating legacy file, Instrument appended null fields at end of record
                         // E.g. Nile created Cube records - presented as XP1000s' E0 records
-                        CreateFields(myInfHeader.RecordLength, rev, ref currentPosition, ref theDatNumberOfParameters, ref theDatTotalEvents, ref theDatValueResolution, theDatParameters, theDatEventGroupVariableNames, theDatEventGroupVariableValues, ref theDatEventGroupHashMap, myRecord, ref theDatRun, ref theDatName, ref theDatElapsedTime);
+                        CreateFields(myInfHeader.RecordLength, rev, ref currentPosition, ref theDatNumberOfParameters, ref theDatTotalEvents, ref theDatValueResolution, theDatParameters, theDatEventGroupVariableNames, theDatEventGroupVariableValues, ref theDatEventGroupHashMap, myRecord, ref theDatRunTime, ref theDatRunName, ref theDatElapsedTime);
                         break;
                     }
                     if (rev.Length <= myInfHeader.RecordLength) {
-                        CreateFields(myInfHeader.RecordLength, rev, ref currentPosition, ref theDatNumberOfParameters, ref theDatTotalEvents, ref theDatValueResolution, theDatParameters, theDatEventGroupVariableNames, theDatEventGroupVariableValues, ref theDatEventGroupHashMap, myRecord, ref theDatRun, ref theDatName, ref theDatElapsedTime);
+                        CreateFields(myInfHeader.RecordLength, rev, ref currentPosition, ref theDatNumberOfParameters, ref theDatTotalEvents, ref theDatValueResolution, theDatParameters, theDatEventGroupVariableNames, theDatEventGroupVariableValues, ref theDatEventGroupHashMap, myRecord, ref theDatRunTime, ref theDatRunName, ref theDatElapsedTime);
                     }
                 }
 
                 // Handle wrong legacy padded to left record
-                if (recordLengthHorLessThanEarliestRev)
+                if (recordLongerThanLatestRevision)
                     currentPosition = currentPositionStart + myInfHeader.RecordLength - InfHeader.LengthWithoutCRCField;
 
                 // To handle the above Cube record creation, where there were bytes not read due to legacy files appending null data "padding" fields
@@ -438,7 +432,7 @@ namespace MeldeNex.InfFiles.Core {
                     currentPosition = startingCurrentPosition + myRecord.Header.RecordLength + 2;
                 myRecords.Add(myRecord);
                 if (theDatNumberOfParameters != 0 && theDatTotalEvents != 0 && theDatValueResolution != 0 && theDatParameters.Count != 0 && theDatEventGroupVariableNames.Count != 0 && theDatEventGroupVariableValues.Count != 0) {
-                    EventGroup myEventGroup = new EventGroup(theDatNumberOfParameters, theDatValueResolution, theDatTotalEvents, theDatParameters, theDatEventGroupVariableNames, theDatEventGroupVariableValues, theDatEventGroupHashMap, theDatRun, theDatName, theDatElapsedTime, theDatFileSize);
+                    EventGroup myEventGroup = new EventGroup(theDatNumberOfParameters, theDatValueResolution, theDatTotalEvents, theDatParameters, theDatEventGroupVariableNames, theDatEventGroupVariableValues, theDatEventGroupHashMap, theDatRunTime, theDatRunName, theDatElapsedTime, theDatFileSize);
                     myEventGroups.Add(myEventGroup);
                 }
             }

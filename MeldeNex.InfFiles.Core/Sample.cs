@@ -29,7 +29,7 @@ namespace MeldeNex.InfFiles.Core
 		private string myDatErrorDescription = "";
 		private Record myFoundRecord = null;
 		private int myFoundRecordIndex = 0;
-		private string myPreviousSearchedRecord = "";
+		private string myPreviousSearchedRecordId = "";
 		#endregion Member Variables
 
 		#region Properties (9)
@@ -75,14 +75,14 @@ namespace MeldeNex.InfFiles.Core
 		{
 			get 
 			{
-				ArrayList tempArray = new ArrayList();
+				ArrayList recordNumbers = new ArrayList();
 				// Order follows the INF file's record order, so a position here matches the record
 				// index used by the index-based getters.
 				for (int i=0; i < myInfFile.RecordCount; i ++)
 				{
-					tempArray.Add(myInfFile[i].Header.RecordNumber);
+					recordNumbers.Add(myInfFile[i].Header.RecordNumber);
 				}
-				return tempArray;
+				return recordNumbers;
 			}
 		}
 
@@ -159,7 +159,7 @@ namespace MeldeNex.InfFiles.Core
 			// via the NullReferenceException catch.
 			try
 			{
-				FileInfo datInfo = new FileInfo(GetExtensionName(theFileName, DatExtension));
+				FileInfo datInfo = new FileInfo(GetNameWithExtension(theFileName, DatExtension));
 				datLength = datInfo.Length;
 			}
 			catch (FileNotFoundException)
@@ -174,7 +174,7 @@ namespace MeldeNex.InfFiles.Core
 			// Create the inf file
 			try
 			{
-				myInfFile = new InfFile(GetExtensionName(theFileName, InfExtension), theXmlParser.ParseRecordRules, datLength);
+				myInfFile = new InfFile(GetNameWithExtension(theFileName, InfExtension), theXmlParser.ParseRecordRules, datLength);
 			}
 			catch (FileNotFoundException)
 			{
@@ -184,7 +184,7 @@ namespace MeldeNex.InfFiles.Core
 			// Create the hdr file
 			try
 			{
-				myHdrFile = new HdrFile(GetExtensionName(theFileName, HdrExtension), theXmlParser, datLength, true);
+				myHdrFile = new HdrFile(GetNameWithExtension(theFileName, HdrExtension), theXmlParser, datLength, true);
 			}
 			catch (FileNotFoundException)
 			{
@@ -196,7 +196,7 @@ namespace MeldeNex.InfFiles.Core
 				// A corrupt HDR file is reread with the final argument false so its fields can
 				// still be shown; the myHdrFileIsBad flag keeps its event groups from being used
 				// to read the DAT file.
-				myHdrFile = new HdrFile(GetExtensionName(theFileName, HdrExtension), theXmlParser, datLength, false);
+				myHdrFile = new HdrFile(GetNameWithExtension(theFileName, HdrExtension), theXmlParser, datLength, false);
 			}
 
 			// Create the dat file
@@ -206,7 +206,7 @@ namespace MeldeNex.InfFiles.Core
 				// event data
 				try
 				{
-					myDatFile = new DatFile(GetExtensionName(theFileName, DatExtension), myHdrFile.EventGroups);
+					myDatFile = new DatFile(GetNameWithExtension(theFileName, DatExtension), myHdrFile.EventGroups);
 				}
 				catch (FileNotFoundException ex)
 				{
@@ -227,7 +227,7 @@ namespace MeldeNex.InfFiles.Core
 				// The inf file  exists, so use the inf file's data to product event data
 				try
 				{
-					myDatFile = new DatFile(GetExtensionName(theFileName, DatExtension), myInfFile.EventGroups);
+					myDatFile = new DatFile(GetNameWithExtension(theFileName, DatExtension), myInfFile.EventGroups);
 					myDatErrorDescription = myDatFile.ErrorDescription;
 				}
 				catch (FileNotFoundException)
@@ -241,7 +241,7 @@ namespace MeldeNex.InfFiles.Core
 					{
 						try
 						{
-							myDatFile = new DatFile(GetExtensionName(theFileName, DatExtension), myHdrFile.EventGroups);
+							myDatFile = new DatFile(GetNameWithExtension(theFileName, DatExtension), myHdrFile.EventGroups);
 							myDatErrorDescription = myDatFile.ErrorDescription;
 						}
 						catch (DatFileSizeMismatchException ex1)
@@ -747,18 +747,18 @@ namespace MeldeNex.InfFiles.Core
 		/// <returns>An array list containing the base names of the event groups.</returns>
 		public ArrayList GetEventGroupBaseNames()
 		{
-			ArrayList tempArrayList = new ArrayList();
+			ArrayList baseNames = new ArrayList();
 			for (int i=0; i < myDatFile.EventGroups.Count; i++)
 			{
 				EventGroup eventGroup = (EventGroup)myDatFile.EventGroups[i];
 				// Duplicates are removed while first-seen order is kept, so the order follows the
 				// DAT file's group order.
-				if (!tempArrayList.Contains(eventGroup.BaseName))
+				if (!baseNames.Contains(eventGroup.BaseName))
 				{
-					tempArrayList.Add(eventGroup.BaseName);
+					baseNames.Add(eventGroup.BaseName);
 				}
 			}
-			return tempArrayList;
+			return baseNames;
 		}
 
 		/// <summary>
@@ -844,9 +844,9 @@ namespace MeldeNex.InfFiles.Core
 		/// <param name="theRecordId">The type of record to search 
 		/// for the field (e.g. To find a field in all 1001 records type
 		/// 1001.</param>
-		/// <param name="theFieldId"></param>
+		/// <param name="theFieldIndex"></param>
 		/// <returns>The title for a horizontal row.</returns>
-		public string GetHorizontalLineTitleInformation(string theRecordId, int theFieldId)
+		public string GetHorizontalLineTitleInformation(string theRecordId, int theFieldIndex)
 		{
 			string horizontalLineTitle = "";
 			string title;
@@ -861,7 +861,7 @@ namespace MeldeNex.InfFiles.Core
 				Field currentField = null;
 				try
 				{
-					currentField = myFoundRecord[theFieldId];
+					currentField = myFoundRecord[theFieldIndex];
 				}
 				catch (FieldNotFoundException)
 				{
@@ -928,9 +928,9 @@ namespace MeldeNex.InfFiles.Core
 		/// <param name="theRecordId">The type of record to search 
 		/// for the field (e.g. To find a field in all 1001 records type
 		/// 1001.</param>
-		/// <param name="theFieldId"></param>
+		/// <param name="theFieldIndex"></param>
 		/// <returns>The data for a horizontal row.</returns>
-		public System.Text.StringBuilder GetHorizontalLineDataInformation(string theRecordId, int theFieldId)
+		public System.Text.StringBuilder GetHorizontalLineDataInformation(string theRecordId, int theFieldIndex)
 		{
 			System.Text.StringBuilder horizontalLineData = new System.Text.StringBuilder();
 			ResetFoundRecord();
@@ -939,7 +939,7 @@ namespace MeldeNex.InfFiles.Core
 				Field currentField = null;
 				try
 				{
-					currentField = myFoundRecord[theFieldId];
+					currentField = myFoundRecord[theFieldIndex];
 				}
 				catch (FieldNotFoundException)
 				{
@@ -1006,19 +1006,18 @@ namespace MeldeNex.InfFiles.Core
 		/// <summary>
 		/// Gets the column headings for a column of data in the INF file.
 		/// </summary>
-		/// <param name="theRecordIndex">The type of record to search 
+		/// <param name="theRecordNumber">The type of record to search 
 		/// for the field (e.g. To find a field in all 1001 records type
 		/// 1001.</param>
 		/// <param name="theFieldIndex">The id of the field to get data for.</param>
 		/// <returns>An array list containing the column headings.</returns>
-		public ArrayList GetVerticalColumnHeadings(int theRecordIndex, int theFieldIndex)
+		public ArrayList GetVerticalColumnHeadings(int theRecordNumber, int theFieldIndex)
 		{
 			ArrayList columnHeadings = new ArrayList();
 			int count = 0;
 			ResetFoundRecord();
-			// The record index is used as a record id string, so this value is a record type such
-			// as 1001, not a position.
-			while (FindNextRecord(theRecordIndex.ToString(System.Globalization.CultureInfo.CurrentCulture)))
+			// The record number is searched for as a record id string.
+			while (FindNextRecord(theRecordNumber.ToString(System.Globalization.CultureInfo.CurrentCulture)))
 			{
 				try
 				{
@@ -1038,18 +1037,18 @@ namespace MeldeNex.InfFiles.Core
 		/// <summary>
 		/// Gets the data for a vertical column.
 		/// </summary>
-		/// <param name="theRecordIndex">The type of record to search 
+		/// <param name="theRecordNumber">The type of record to search 
 		/// for the field (e.g. To find a field in all 1001 records type
 		/// 1001.</param>
 		/// <param name="theFieldIndex">The id of the field to get data for.</param>
 		/// <returns>An arraylist conatining the data.</returns>
-		public ArrayList GetVerticalValues(int theRecordIndex, int theFieldIndex)
+		public ArrayList GetVerticalValues(int theRecordNumber, int theFieldIndex)
 		{
 			ArrayList verticalLineData = new ArrayList();
 			int count = 0;
 			verticalLineData = new ArrayList();
 			ResetFoundRecord();
-			while (FindNextRecord(theRecordIndex.ToString(System.Globalization.CultureInfo.CurrentCulture)))
+			while (FindNextRecord(theRecordNumber.ToString(System.Globalization.CultureInfo.CurrentCulture)))
 			{
 				try
 				{
@@ -1074,7 +1073,7 @@ namespace MeldeNex.InfFiles.Core
 		/// <returns>The name of the original file with a different extension name.</returns>
 		/// <example>If the original file is FileName.DAT, and theExtension is .INF, this method
 		/// returns FileName.INF</example>
-		private string GetExtensionName(string theOriginalName, string theExtension)
+		private string GetNameWithExtension(string theOriginalName, string theExtension)
 		{
 			// Check the start edge condtion
 			if (theOriginalName.EndsWith(theExtension))
@@ -1107,7 +1106,7 @@ namespace MeldeNex.InfFiles.Core
 			{
 				if (field.DataType == DataType.ByteMap)
 				{
-					byte[] temp = (byte[])field.Value;
+					byte[] storedBytes = (byte[])field.Value;
 					// The bytes are reversed before being placed in a BitArray, so bit j of the
 					// result indexes the description map. BitArray reads bytes least significant
 					// bit first, so bit 0 is the lowest bit of the field's last stored byte.
@@ -1116,7 +1115,7 @@ namespace MeldeNex.InfFiles.Core
 					int c = 0;
 					while (b > -1)
 					{
-						reversedArray[c] = temp[b];
+						reversedArray[c] = storedBytes[b];
 						b --;
 						c ++;
 					}
@@ -1131,8 +1130,7 @@ namespace MeldeNex.InfFiles.Core
 					{
 						if (source[j])
 						{
-							object temp1 = j;
-							pv = (PossibleValue)field.ValueDescriptionMap[temp1];
+							pv = (PossibleValue)field.ValueDescriptionMap[j];
 							
 							// A set bit with no map entry is listed with an empty description.
 							possVal = "";
@@ -1244,11 +1242,11 @@ namespace MeldeNex.InfFiles.Core
 			// Switching to a different id restarts the search from the first record, while a
 			// repeated id continues from the last position. This cursor state is shared across all
 			// public methods.
-			if (!myPreviousSearchedRecord.Equals(theId))
+			if (!myPreviousSearchedRecordId.Equals(theId))
 			{
 				myFoundRecordIndex = 0;
 			}
-			myPreviousSearchedRecord = theId;
+			myPreviousSearchedRecordId = theId;
 
 			// GetNextRecord advances myFoundRecordIndex by reference. myFoundRecord is set to null
 			// when nothing more matches.
@@ -1271,7 +1269,7 @@ namespace MeldeNex.InfFiles.Core
 		/// </summary>
 		Byte,
 		/// <summary>
-		/// The int data type (e.g. int in C/C++/Java, Integer in C#)
+		/// The int data type (e.g. int in C/C++/Java/C#)
 		/// </summary>
 		Int32,
 		/// <summary>
@@ -1279,7 +1277,7 @@ namespace MeldeNex.InfFiles.Core
 		/// </summary>
 		Int16,
 		/// <summary>
-		/// The unsigned int data type (e.g. unsigned int in C/C++, UInt in C#)
+		/// The unsigned int data type (e.g. unsigned int in C/C++, uint in C#)
 		/// </summary>
 		UInt32,
 		/// <summary>
