@@ -11,7 +11,7 @@ namespace MeldeNex.InfWorkshop
 		private Panel myPanel;
 		private Label myCompanyNameLabel;
 		private System.Windows.Forms.PictureBox myPictureBox;
-		private System.Windows.Forms.Label myVersionNumverLabel;
+		private System.Windows.Forms.Label myVersionCaptionLabel;
 		private System.Windows.Forms.Label myVersionLabel;
 		/// <summary>
 		/// Required designer variable.
@@ -52,7 +52,7 @@ namespace MeldeNex.InfWorkshop
 			this.myPanel = new System.Windows.Forms.Panel();
 			this.myCompanyNameLabel = new System.Windows.Forms.Label();
 			this.myPictureBox = new System.Windows.Forms.PictureBox();
-			this.myVersionNumverLabel = new System.Windows.Forms.Label();
+			this.myVersionCaptionLabel = new System.Windows.Forms.Label();
 			this.myVersionLabel = new System.Windows.Forms.Label();
 			this.myPanel.SuspendLayout();
 			this.SuspendLayout();
@@ -96,13 +96,13 @@ namespace MeldeNex.InfWorkshop
 			this.myPictureBox.TabIndex = 2;
 			this.myPictureBox.TabStop = false;
 			// 
-			// myVersionNumverLabel
+			// myVersionCaptionLabel
 			// 
-			this.myVersionNumverLabel.Location = new System.Drawing.Point(8, 352);
-			this.myVersionNumverLabel.Name = "myVersionNumverLabel";
-			this.myVersionNumverLabel.Size = new System.Drawing.Size(48, 24);
-			this.myVersionNumverLabel.TabIndex = 8;
-			this.myVersionNumverLabel.Text = "Version";
+			this.myVersionCaptionLabel.Location = new System.Drawing.Point(8, 352);
+			this.myVersionCaptionLabel.Name = "myVersionCaptionLabel";
+			this.myVersionCaptionLabel.Size = new System.Drawing.Size(48, 24);
+			this.myVersionCaptionLabel.TabIndex = 8;
+			this.myVersionCaptionLabel.Text = "Version";
 			// 
 			// myVersionLabel
 			// 
@@ -119,7 +119,7 @@ namespace MeldeNex.InfWorkshop
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.CancelButton = this.myOkButton;
 			this.ClientSize = new System.Drawing.Size(602, 391);
-			this.Controls.Add(this.myVersionNumverLabel);
+			this.Controls.Add(this.myVersionCaptionLabel);
 			this.Controls.Add(this.myVersionLabel);
 			this.Controls.Add(this.myPanel);
 			this.Controls.Add(this.myOkButton);

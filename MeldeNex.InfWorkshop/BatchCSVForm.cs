@@ -25,7 +25,7 @@ namespace MeldeNex.InfWorkshop
   #region Windows Form Designer generated code
   private System.Windows.Forms.Button myExitButton;
   private System.Windows.Forms.Button myConvertButton;
-  private System.Windows.Forms.Label myCsvPathLabel;
+  private System.Windows.Forms.Label myFieldsLabel;
   private System.Windows.Forms.HelpProvider myHelpProvider;
   private System.Windows.Forms.TreeView myFileTreeView;
   private System.Windows.Forms.Panel myLeftPanel;
@@ -69,7 +69,7 @@ namespace MeldeNex.InfWorkshop
 
   #region Event Handlers
 
-  private void myConvertButtonClick(object sender, System.EventArgs e)
+  private void ConvertButtonClick(object sender, System.EventArgs e)
   {
    try
    {
@@ -200,7 +200,7 @@ namespace MeldeNex.InfWorkshop
    // The false argument means an existing file at this path is overwritten, not appended to.
    StreamWriter outStream = new StreamWriter (theFilename, false);
 
-   //Initialize Progress Bar anMin
+   //Initialize Progress Bar
    myBatchStatusBar.SetProgressMinimum (0);
    // Resets the progress range to the file count, replacing the 1 to 10 range set in the
    // constructor.
@@ -247,7 +247,7 @@ namespace MeldeNex.InfWorkshop
     // the position in ParseRecordRules. The Id must parse as an integer or this throws.
     int aRecordIndex = int.Parse (aRecordNode.Tag.ToString (), CultureInfo.CurrentCulture);
     // if Record is not checked, then include selected fields
-    bool aRecord = !aRecordNode.Checked;
+    bool aRecordUnchecked = !aRecordNode.Checked;
     foreach (TreeNode aFieldNode in aRecordNode.Nodes)
     {
      int aFieldRecordIndex = -1;
@@ -255,7 +255,7 @@ namespace MeldeNex.InfWorkshop
      int anInfFieldIndex = -1;
      int aParseFieldIndex = -1;
      // A checked record exports every field under it, whatever their own boxes say.
-     if (aRecord)
+     if (aRecordUnchecked)
      {
       if (aFieldNode.Checked)
       {
@@ -583,7 +583,7 @@ namespace MeldeNex.InfWorkshop
    {
     NodeSelectedEventArgs aArgs = new NodeSelectedEventArgs ();
     string anIndexesAsString = aTreeNode.Tag.ToString ();
-    string aNodeType = ",,,,,";
+    string aSeparators = ",,,,,";
     // A tag without a comma belongs to a record node, whose tag is the Id itself.
     if (anIndexesAsString.IndexOf (',') == -1)
     {
@@ -596,11 +596,11 @@ namespace MeldeNex.InfWorkshop
     else
     {
      //Field
-     string[] aTag = anIndexesAsString.Split (aNodeType.ToCharArray (), 5);
+     string[] aTag = anIndexesAsString.Split (aSeparators.ToCharArray (), 5);
      aArgs.RecordIndex = int.Parse (aTag[0], CultureInfo.CurrentCulture);
      aArgs.FieldIndex = int.Parse (aTag[3], CultureInfo.CurrentCulture);
-     aArgs.RecordDescription = myXmlParser.GetParseDescription (aTag[4].ToString (CultureInfo.CurrentCulture), -1);
-     aArgs.FieldDescription = myXmlParser.GetParseDescription (aTag[4].ToString (CultureInfo.CurrentCulture), aArgs.FieldIndex);
+     aArgs.RecordDescription = myXmlParser.GetParseDescription (aTag[4], -1);
+     aArgs.FieldDescription = myXmlParser.GetParseDescription (aTag[4], aArgs.FieldIndex);
     }
 
     NodeSelected (this, aArgs);
@@ -641,7 +641,7 @@ namespace MeldeNex.InfWorkshop
    this.myFileTreeView = new System.Windows.Forms.TreeView();
    this.myExitButton = new System.Windows.Forms.Button();
    this.myConvertButton = new System.Windows.Forms.Button();
-   this.myCsvPathLabel = new System.Windows.Forms.Label();
+   this.myFieldsLabel = new System.Windows.Forms.Label();
    this.myHelpProvider = new System.Windows.Forms.HelpProvider();
    this.myBatchStatusBar = new MeldeNex.InfWorkshop.BatchStatusBar.BatchStatusBar();
    this.myToolTip = new System.Windows.Forms.ToolTip(components);
@@ -682,7 +682,7 @@ namespace MeldeNex.InfWorkshop
    this.myRightPanel.Controls.Add(this.myFileTreeView);
    this.myRightPanel.Controls.Add(this.myExitButton);
    this.myRightPanel.Controls.Add(this.myConvertButton);
-   this.myRightPanel.Controls.Add(this.myCsvPathLabel);
+   this.myRightPanel.Controls.Add(this.myFieldsLabel);
    this.myRightPanel.Location = new System.Drawing.Point(292, 8);
    this.myRightPanel.Name = "myRightPanel";
    this.myRightPanel.Size = new System.Drawing.Size(208, 328);
@@ -736,18 +736,18 @@ namespace MeldeNex.InfWorkshop
    this.myConvertButton.TabIndex = 13;
    this.myConvertButton.Text = "&Export";
    this.myToolTip.SetToolTip(this.myConvertButton, "Export to CSV");
-   this.myConvertButton.Click += new System.EventHandler(this.myConvertButtonClick);
+   this.myConvertButton.Click += new System.EventHandler(this.ConvertButtonClick);
    // 
-   // myCsvPathLabel
+   // myFieldsLabel
    // 
-   this.myCsvPathLabel.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-   this.myCsvPathLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-   this.myCsvPathLabel.Location = new System.Drawing.Point(24, 8);
-   this.myCsvPathLabel.Name = "myCsvPathLabel";
-   this.myCsvPathLabel.Size = new System.Drawing.Size(176, 24);
-   this.myCsvPathLabel.TabIndex = 12;
-   this.myCsvPathLabel.Text = "Fields";
-   this.myCsvPathLabel.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+   this.myFieldsLabel.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+   this.myFieldsLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+   this.myFieldsLabel.Location = new System.Drawing.Point(24, 8);
+   this.myFieldsLabel.Name = "myFieldsLabel";
+   this.myFieldsLabel.Size = new System.Drawing.Size(176, 24);
+   this.myFieldsLabel.TabIndex = 12;
+   this.myFieldsLabel.Text = "Fields";
+   this.myFieldsLabel.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
    // 
    // myHelpProvider
    // 

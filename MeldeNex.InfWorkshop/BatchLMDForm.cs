@@ -30,7 +30,7 @@ namespace MeldeNex.InfWorkshop
 		private InputFilesListControl myInputFilesListControl;
 		private System.Windows.Forms.Panel myLeftPanel;
 		private System.Windows.Forms.Panel myRightPanel;
-		private System.Windows.Forms.Label myCsvPathLabel;
+		private System.Windows.Forms.Label myEventGroupsLabel;
 		private System.Windows.Forms.ToolTip myToolTip;
 		private System.Windows.Forms.HelpProvider myHelpProvider;			
 		private System.ComponentModel.IContainer components;
@@ -215,7 +215,7 @@ namespace MeldeNex.InfWorkshop
 			this.myLeftPanel = new System.Windows.Forms.Panel();
 			this.myInputFilesListControl = new MeldeNex.InfWorkshop.DirectoryControls.InputFilesListControl();
 			this.myRightPanel = new System.Windows.Forms.Panel();
-			this.myCsvPathLabel = new System.Windows.Forms.Label();
+			this.myEventGroupsLabel = new System.Windows.Forms.Label();
 			this.myDataListTreeView = new System.Windows.Forms.TreeView();
 			this.myComboBoxScale = new System.Windows.Forms.ComboBox();
 			this.myCheckBoxAutoScale = new System.Windows.Forms.CheckBox();
@@ -260,7 +260,7 @@ namespace MeldeNex.InfWorkshop
 			// 
 			this.myRightPanel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
 				| System.Windows.Forms.AnchorStyles.Right)));
-			this.myRightPanel.Controls.Add(this.myCsvPathLabel);
+			this.myRightPanel.Controls.Add(this.myEventGroupsLabel);
 			this.myRightPanel.Controls.Add(this.myDataListTreeView);
 			this.myRightPanel.Controls.Add(this.myComboBoxScale);
 			this.myRightPanel.Controls.Add(this.myCheckBoxAutoScale);
@@ -271,18 +271,18 @@ namespace MeldeNex.InfWorkshop
 			this.myRightPanel.Size = new System.Drawing.Size(288, 384);
 			this.myRightPanel.TabIndex = 19;
 			// 
-			// myCsvPathLabel
+			// myEventGroupsLabel
 			// 
-			this.myCsvPathLabel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+			this.myEventGroupsLabel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
 				| System.Windows.Forms.AnchorStyles.Right)));
-			this.myCsvPathLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-			this.myCsvPathLabel.Location = new System.Drawing.Point(16, 8);
-			this.myCsvPathLabel.Name = "myCsvPathLabel";
-			this.myCsvPathLabel.Size = new System.Drawing.Size(264, 24);
-			this.myCsvPathLabel.TabIndex = 24;
-			this.myCsvPathLabel.Text = "Event Groups";
-			this.myCsvPathLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-			this.myCsvPathLabel.Click += new System.EventHandler(this.CsvPathLabelClick);
+			this.myEventGroupsLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+			this.myEventGroupsLabel.Location = new System.Drawing.Point(16, 8);
+			this.myEventGroupsLabel.Name = "myEventGroupsLabel";
+			this.myEventGroupsLabel.Size = new System.Drawing.Size(264, 24);
+			this.myEventGroupsLabel.TabIndex = 24;
+			this.myEventGroupsLabel.Text = "Event Groups";
+			this.myEventGroupsLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			this.myEventGroupsLabel.Click += new System.EventHandler(this.EventGroupsLabelClick);
 			// 
 			// myDataListTreeView
 			// 
@@ -421,9 +421,9 @@ namespace MeldeNex.InfWorkshop
 				{
 					return true;
 				}
-				foreach (TreeNode nd in node.Nodes) 
+				foreach (TreeNode childNode in node.Nodes) 
 				{
-					if (nd.Checked) 
+					if (childNode.Checked) 
 					{
 						return true;
 					}
@@ -446,8 +446,7 @@ namespace MeldeNex.InfWorkshop
 			// Child nodes cannot be toggled on their own: a click on a child is undone here, so a
 			// child's state only follows its parent. Setting Checked raises AfterCheck again, and
 			// the two flags keep that nested call from undoing or re-spreading the change.
-			TreeNode Node = e.Node;		
-			if (Node.Parent != null)
+			if (e.Node.Parent != null)
 			{
 				//don't change the value of parent's, if its a child node
 				if (!mySettingChildNodes)
@@ -465,8 +464,8 @@ namespace MeldeNex.InfWorkshop
 			{
 				// now we change the values of the child nodes for parent node
 				mySettingChildNodes = true;
-				foreach(TreeNode Nd in e.Node.Nodes)
-					Nd.Checked = e.Node.Checked;					
+				foreach(TreeNode childNode in e.Node.Nodes)
+					childNode.Checked = e.Node.Checked;					
 				mySettingChildNodes = false;
 			}
 			CheckExportButtonStatus();
@@ -534,7 +533,7 @@ namespace MeldeNex.InfWorkshop
 			{
 				// Enabling scaling always starts from the first item, which gives 12 bits.
 				myComboBoxScale.SelectedIndex = 0;
-				string stringValue = (string) myComboBoxScale.SelectedItem.ToString();
+				string stringValue = myComboBoxScale.SelectedItem.ToString();
 				// Takes the two characters after "(" as the bit count. For example, "WinList 5.0
 				// (20 bits)" gives "20" and myScaleBits becomes 20. Item texts therefore need a
 				// two-digit count right after the parenthesis.
@@ -592,21 +591,21 @@ namespace MeldeNex.InfWorkshop
 		/// <summary>
 		/// called when the output location has changed.
 		/// </summary>
-		private void OnOutputLocationChanged(Object theSnder, string theOutputLocation)
+		private void OnOutputLocationChanged(Object theSender, string theOutputLocation)
 		{
 			CheckExportButtonStatus();
 		}
 
-		private void CsvPathLabelClick(object sender, System.EventArgs e)
+		private void EventGroupsLabelClick(object sender, System.EventArgs e)
 		{
 		
 		}
 
 		private void BatchLMDFormClosing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			FormClosingEventArgs ex = new FormClosingEventArgs("");
+			FormClosingEventArgs formClosingEventArgs = new FormClosingEventArgs("");
 			// Relays the closing of this form to subscribers of FormClosing.
-			this.FormClosing(this, ex);			
+			this.FormClosing(this, formClosingEventArgs);			
 		}
 	}
 }

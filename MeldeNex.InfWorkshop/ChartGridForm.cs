@@ -206,7 +206,7 @@ namespace MeldeNex.InfWorkshop
 
 		private void RedrawChart()
 		{
-			bool zerodata = false;
+			bool hasNonZeroData = false;
 			DataSet theDataSet = (DataSet) myDataGrid.DataSource;
 			int numRows = theDataSet.Tables["theDataTable"].Rows.Count;
 			// Column 0 is left out of the chart; columns 1 onward each become one series, indexed
@@ -220,11 +220,11 @@ namespace MeldeNex.InfWorkshop
 					// instead.
 					if (double.Parse((string) myDataGrid[i, j + 1], CultureInfo.CurrentCulture) != 0)
 					{
-						zerodata = true;
+						hasNonZeroData = true;
 					}
 				}
 			}
-			if (zerodata)
+			if (hasNonZeroData)
 			{
 				// Series count and point count passed here must match the loop bounds below, or
 				// the Value writes fall outside the opened range.
@@ -296,11 +296,11 @@ namespace MeldeNex.InfWorkshop
 							// header row.
 							if (i == 0)
 							{
-								data = (string) myDataGrid[j, i].ToString();
+								data = myDataGrid[j, i].ToString();
 							}
 							else
 							{
-								data = data + "," + (string) myDataGrid[j, i].ToString();
+								data = data + "," + myDataGrid[j, i].ToString();
 							}
 						}
 						writer.WriteLine(data);

@@ -272,7 +272,7 @@ namespace MeldeNex.InfWorkshop
             if (mySample.HdrFileIsBad)
             {
                 myHdrFileNode.Text += " (Bad File)";
-                myHdrFileNode.ForeColor = System.Drawing.Color.Red;
+                myHdrFileNode.ForeColor = ErrorColor;
             }
         }
         private void PopulateInfFileNodes()
@@ -540,7 +540,7 @@ namespace MeldeNex.InfWorkshop
             {
                 int recordIndex = -1;
                 int fieldIndex = -1;
-                GetRecordAndFieldIndicies(tagValue, out recordIndex, out fieldIndex);
+                GetRecordAndFieldIndices(tagValue, out recordIndex, out fieldIndex);
                 // HDR fields carry a comma tag too, but they are not edited here. A bad HDR
                 // file's node text goes on after the descriptor.
                 if (myTreeView.SelectedNode.Parent.Text.StartsWith(HdrFileTreeDescriptor, StringComparison.Ordinal) == true)
@@ -555,44 +555,43 @@ namespace MeldeNex.InfWorkshop
                     {
                         return;
                     }
-                    PropertyForm gridForm = null;
+                    PropertyForm propertyForm = null;
                     // This dispatches on the runtime type name. Any type not listed is edited as
                     // raw through Wrapper.
                     switch (mySample.GetFieldValueTypeAsString(recordIndex, fieldIndex))
                     {
                         case "System.Int16":
                             Int16Value theFieldInt16Value = new Int16Value(mySample, recordIndex, fieldIndex);
-                            gridForm = new PropertyForm(theFieldInt16Value, mySample, recordIndex, fieldIndex);
+                            propertyForm = new PropertyForm(theFieldInt16Value, mySample, recordIndex, fieldIndex);
                             break;
                         case "System.Int32":
                             Int32Value theFieldInt32Value = new Int32Value(mySample, recordIndex, fieldIndex);
-                            gridForm = new PropertyForm(theFieldInt32Value, mySample, recordIndex, fieldIndex);
+                            propertyForm = new PropertyForm(theFieldInt32Value, mySample, recordIndex, fieldIndex);
                             break;
                         case "System.String":
                             StringValue theFieldStringValue = new StringValue(mySample, recordIndex, fieldIndex);
-                            gridForm = new PropertyForm(theFieldStringValue, mySample, recordIndex, fieldIndex);
+                            propertyForm = new PropertyForm(theFieldStringValue, mySample, recordIndex, fieldIndex);
                             break;
                         case "System.Byte":
                             ByteValue theFieldByteValue = new ByteValue(mySample, recordIndex, fieldIndex);
-                            gridForm = new PropertyForm(theFieldByteValue, mySample, recordIndex, fieldIndex);
+                            propertyForm = new PropertyForm(theFieldByteValue, mySample, recordIndex, fieldIndex);
                             break;
                         case "System.Single":
                             SingleValue theFieldSingleValue = new SingleValue(mySample, recordIndex, fieldIndex);
-                            gridForm = new PropertyForm(theFieldSingleValue, mySample, recordIndex, fieldIndex);
+                            propertyForm = new PropertyForm(theFieldSingleValue, mySample, recordIndex, fieldIndex);
                             break;
                         default:
                             Wrapper rawByteValue = new Wrapper(mySample, recordIndex, fieldIndex);
-                            gridForm = new PropertyForm(rawByteValue, mySample, recordIndex, fieldIndex);
+                            propertyForm = new PropertyForm(rawByteValue, mySample, recordIndex, fieldIndex);
                             break;
                     }
                     // The editor is modal. Only on OK is the file read again and the whole tree
                     // rebuilt, so colors and bad-record text follow the saved value. The node
                     // whose tag was captured at mouse down is then reselected.
-                    if (gridForm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                    if (propertyForm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                     {
                         ReadFile(myFilename, myXmlParser);
-                        System.Windows.Forms.TreeNode reselectTreeNode = FindNodeByTag(myTreeView.Nodes, mySelectedNodeID);
-                        myTreeView.SelectedNode = reselectTreeNode;
+                        myTreeView.SelectedNode = FindNodeByTag(myTreeView.Nodes, mySelectedNodeID);
                     }
                 }
                 else  // user right clicked on a record, show record error if any
@@ -644,7 +643,7 @@ namespace MeldeNex.InfWorkshop
         /// "4,7" gives record 4 and field 7, while text without a comma leaves both at -1. Parsing
         /// uses the current culture to match how the tags were written.
         /// </summary>
-        private void GetRecordAndFieldIndicies(string theValue, out int theRecordIndex, out int theFieldIndex)
+        private void GetRecordAndFieldIndices(string theValue, out int theRecordIndex, out int theFieldIndex)
         {
             theRecordIndex = -1;
             theFieldIndex = -1;
@@ -678,7 +677,7 @@ namespace MeldeNex.InfWorkshop
             {
                 int recordIndex = -1;
                 int fieldIndex = -1;
-                GetRecordAndFieldIndicies(tagValue, out recordIndex, out fieldIndex);
+                GetRecordAndFieldIndices(tagValue, out recordIndex, out fieldIndex);
                 // if a Hdr record was double clicked
                 if (myTreeView.SelectedNode.Parent.Text.StartsWith(HdrFileTreeDescriptor, StringComparison.Ordinal) == true)
                 {
@@ -888,11 +887,11 @@ namespace MeldeNex.InfWorkshop
                 else
                 {
                     // convert to data to double
-                    ArrayList theByteArray = null;
+                    ArrayList theValues = null;
 
                     try
                     {
-                        theByteArray = (ArrayList)theField.Value;
+                        theValues = (ArrayList)theField.Value;
                     }
                     catch
                     {
@@ -902,22 +901,22 @@ namespace MeldeNex.InfWorkshop
 
                     // Each row has two columns: X is the position and Y is the parsed value. E.g.
                     // [3, 7.5] gives rows {0, 3} and {1, 7.5}.
-                    double[][] doublesToDisplay = new double[theByteArray.Count][];
+                    double[][] doublesToDisplay = new double[theValues.Count][];
                     ArrayList columnHeaders = new ArrayList();
                     columnHeaders.Add("X");
                     columnHeaders.Add("Y");
-                    for (int index = 0; index < theByteArray.Count; ++index)
+                    for (int index = 0; index < theValues.Count; ++index)
                     {
                         doublesToDisplay[index] = new double[2];
                     }
 
-                    for (int index = 0; index < theByteArray.Count; ++index)
+                    for (int index = 0; index < theValues.Count; ++index)
                     {
-                        string byteValue = theByteArray[index].ToString();
+                        string valueText = theValues[index].ToString();
                         double doubleValue = 0.0;
                         try
                         {
-                            doubleValue = double.Parse(byteValue, System.Globalization.CultureInfo.CurrentCulture);
+                            doubleValue = double.Parse(valueText, System.Globalization.CultureInfo.CurrentCulture);
                         }
                         catch
                         {
