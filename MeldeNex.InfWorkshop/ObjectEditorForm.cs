@@ -24,12 +24,12 @@ namespace MeldeNex.InfWorkshop
             // set not provided
             }
         private System.ComponentModel.Container myComponents = null;
+        private System.Windows.Forms.Button myOkButton;
         private System.Windows.Forms.Button myCancelButton;
-        private System.Windows.Forms.Button myCloseButton;
 		private System.Windows.Forms.TextBox myValueTextBox;
-		private System.Windows.Forms.Label myTypeLabel1;
-		private System.Windows.Forms.Label myTypeLabel2;
-		private System.Windows.Forms.Label myTypeLabel3;
+		private System.Windows.Forms.Label myValueTypeLabel;
+		private System.Windows.Forms.Label myInstanceLabel;
+		private System.Windows.Forms.Label myPropertyTypeLabel;
 
         /// <summary>
         /// Constructor.  Allows somesort of toString conversion to be shown.
@@ -45,11 +45,11 @@ namespace MeldeNex.InfWorkshop
 
 			// The labels show, in order, the runtime type of the value, the text of the object
 			// that owns the property, and the declared property type.
-			myTypeLabel1.Text = theValue.GetType().ToString();
-			myTypeLabel2.Text = theContext.Instance.ToString();
+			myValueTypeLabel.Text = theValue.GetType().ToString();
+			myInstanceLabel.Text = theContext.Instance.ToString();
 			// Needs a context with a PropertyDescriptor, so the form cannot be built from a bare
 			// value.
-			myTypeLabel3.Text = theContext.PropertyDescriptor.PropertyType.ToString();
+			myPropertyTypeLabel.Text = theContext.PropertyDescriptor.PropertyType.ToString();
             }
 
         /// <summary>
@@ -70,31 +70,31 @@ namespace MeldeNex.InfWorkshop
 
 		private void InitializeComponent()
 		{
+			this.myOkButton = new System.Windows.Forms.Button();
 			this.myCancelButton = new System.Windows.Forms.Button();
-			this.myCloseButton = new System.Windows.Forms.Button();
 			this.myValueTextBox = new System.Windows.Forms.TextBox();
-			this.myTypeLabel1 = new System.Windows.Forms.Label();
-			this.myTypeLabel2 = new System.Windows.Forms.Label();
-			this.myTypeLabel3 = new System.Windows.Forms.Label();
+			this.myValueTypeLabel = new System.Windows.Forms.Label();
+			this.myInstanceLabel = new System.Windows.Forms.Label();
+			this.myPropertyTypeLabel = new System.Windows.Forms.Label();
 			this.SuspendLayout();
+			// 
+			// myOkButton
+			// 
+			this.myOkButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+			this.myOkButton.Location = new System.Drawing.Point(192, 272);
+			this.myOkButton.Name = "myOkButton";
+			this.myOkButton.Size = new System.Drawing.Size(64, 32);
+			this.myOkButton.TabIndex = 0;
+			this.myOkButton.Text = "&OK";
 			// 
 			// myCancelButton
 			// 
-			this.myCancelButton.DialogResult = System.Windows.Forms.DialogResult.OK;
-			this.myCancelButton.Location = new System.Drawing.Point(192, 272);
+			this.myCancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.myCancelButton.Location = new System.Drawing.Point(112, 272);
 			this.myCancelButton.Name = "myCancelButton";
 			this.myCancelButton.Size = new System.Drawing.Size(64, 32);
-			this.myCancelButton.TabIndex = 0;
-			this.myCancelButton.Text = "&OK";
-			// 
-			// myCloseButton
-			// 
-			this.myCloseButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-			this.myCloseButton.Location = new System.Drawing.Point(112, 272);
-			this.myCloseButton.Name = "myCloseButton";
-			this.myCloseButton.Size = new System.Drawing.Size(64, 32);
-			this.myCloseButton.TabIndex = 1;
-			this.myCloseButton.Text = "&Cancel";
+			this.myCancelButton.TabIndex = 1;
+			this.myCancelButton.Text = "&Cancel";
 			// 
 			// myValueTextBox
 			// 
@@ -104,40 +104,40 @@ namespace MeldeNex.InfWorkshop
 			this.myValueTextBox.TabIndex = 2;
 			this.myValueTextBox.Text = "myValueTextBox";
 			// 
-			// myTypeLabel1
+			// myValueTypeLabel
 			// 
-			this.myTypeLabel1.Location = new System.Drawing.Point(16, 64);
-			this.myTypeLabel1.Name = "myTypeLabel1";
-			this.myTypeLabel1.Size = new System.Drawing.Size(256, 48);
-			this.myTypeLabel1.TabIndex = 3;
-			this.myTypeLabel1.Text = "myTypeLabel1";
+			this.myValueTypeLabel.Location = new System.Drawing.Point(16, 64);
+			this.myValueTypeLabel.Name = "myValueTypeLabel";
+			this.myValueTypeLabel.Size = new System.Drawing.Size(256, 48);
+			this.myValueTypeLabel.TabIndex = 3;
+			this.myValueTypeLabel.Text = "myValueTypeLabel";
 			// 
-			// myTypeLabel2
+			// myInstanceLabel
 			// 
-			this.myTypeLabel2.Location = new System.Drawing.Point(16, 120);
-			this.myTypeLabel2.Name = "myTypeLabel2";
-			this.myTypeLabel2.Size = new System.Drawing.Size(256, 48);
-			this.myTypeLabel2.TabIndex = 4;
-			this.myTypeLabel2.Text = "myTypeLabel2";
+			this.myInstanceLabel.Location = new System.Drawing.Point(16, 120);
+			this.myInstanceLabel.Name = "myInstanceLabel";
+			this.myInstanceLabel.Size = new System.Drawing.Size(256, 48);
+			this.myInstanceLabel.TabIndex = 4;
+			this.myInstanceLabel.Text = "myInstanceLabel";
 			// 
-			// myTypeLabel3
+			// myPropertyTypeLabel
 			// 
-			this.myTypeLabel3.Location = new System.Drawing.Point(16, 176);
-			this.myTypeLabel3.Name = "myTypeLabel3";
-			this.myTypeLabel3.Size = new System.Drawing.Size(256, 48);
-			this.myTypeLabel3.TabIndex = 5;
-			this.myTypeLabel3.Text = "myTypeLabel3";
+			this.myPropertyTypeLabel.Location = new System.Drawing.Point(16, 176);
+			this.myPropertyTypeLabel.Name = "myPropertyTypeLabel";
+			this.myPropertyTypeLabel.Size = new System.Drawing.Size(256, 48);
+			this.myPropertyTypeLabel.TabIndex = 5;
+			this.myPropertyTypeLabel.Text = "myPropertyTypeLabel";
 			// 
 			// ObjectEditorForm
 			// 
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(292, 317);
-			this.Controls.Add(this.myTypeLabel3);
-			this.Controls.Add(this.myTypeLabel2);
-			this.Controls.Add(this.myTypeLabel1);
+			this.Controls.Add(this.myPropertyTypeLabel);
+			this.Controls.Add(this.myInstanceLabel);
+			this.Controls.Add(this.myValueTypeLabel);
 			this.Controls.Add(this.myValueTextBox);
-			this.Controls.Add(this.myCloseButton);
 			this.Controls.Add(this.myCancelButton);
+			this.Controls.Add(this.myOkButton);
 			this.Name = "ObjectEditorForm";
 			this.Text = "ObjectEditorForm";
 			this.ResumeLayout(false);

@@ -129,7 +129,7 @@ namespace MeldeNex.InfWorkshop.Tests
 						if (anEditor == null) return;
 						Application.Idle -= anOk;
 						((TextBox)Get(anEditor, "myValueTextBox")).Text = theText;
-						((Button)Get(anEditor, "myCancelButton")).PerformClick();
+						((Button)Get(anEditor, "myOkButton")).PerformClick();
 					};
 					Application.Idle += anOk;
 					aValue.Select();

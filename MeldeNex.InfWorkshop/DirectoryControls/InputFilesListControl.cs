@@ -130,17 +130,17 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
 				// First see if anything has been selected.
 				if (myFilesListBox.SelectedItems.Count > 0)
 				{
-					foreach (object oneArray in myFilesListBox.SelectedItems)
+					foreach (object aFilename in myFilesListBox.SelectedItems)
 					{
-						selFiles.Add(oneArray);
+						selFiles.Add(aFilename);
 					}
 				}
 					// If nothing has been selected, hand over all of them
 				else
 				{
-					foreach (object oneArray in myFilesListBox.Items)
+					foreach (object aFilename in myFilesListBox.Items)
 					{
-						selFiles.Add(oneArray);
+						selFiles.Add(aFilename);
 					}
 				}
 				
@@ -295,7 +295,7 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
 			this.myFilesListBox.TabIndex = 2;
 			this.myToolTip.SetToolTip(this.myFilesListBox, "Source files");
 			this.myFilesListBox.KeyDown += new System.Windows.Forms.KeyEventHandler(this.MyFilesListBoxKeyDown);
-			this.myFilesListBox.DoubleClick += new System.EventHandler(this.MyFilesListBoxDragDrop);
+			this.myFilesListBox.DoubleClick += new System.EventHandler(this.MyFilesListBoxDoubleClick);
 			this.myFilesListBox.DragDrop += new System.Windows.Forms.DragEventHandler(this.MyFilesListBoxDragDrop);
 			this.myFilesListBox.DragEnter += new System.Windows.Forms.DragEventHandler(this.MyFilesListBoxDragEnter);
 			this.myFilesListBox.SelectedIndexChanged += new System.EventHandler(this.FilesListBoxSelectedIndexChanged);
@@ -503,11 +503,11 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
 				{
 					// Same sibling swap as in the Add button handler: the base name is kept and
 					// the display extension is appended.
-					string removeExtension = GetBaseNameWithPath(filename)+ myDisplayExtension;
+					string baseLocationWithPath = GetBaseNameWithPath(filename)+ myDisplayExtension;
 					// replace the file extension with the display extension and,
 					// if that file exists, add it to the file list box.
-					if (File.Exists(removeExtension))
-						if (AddFileToList(removeExtension))
+					if (File.Exists(baseLocationWithPath))
+						if (AddFileToList(baseLocationWithPath))
 						{
 							changedFilesListBox = true;
 						}
@@ -538,10 +538,9 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
 
 
 		/// <summary>
-		/// Wired to the list box's DoubleClick event despite its name, and it raises
-		/// FileDoubleClicked with the selected path.
+		/// Raises FileDoubleClicked with the selected path.
 		/// </summary>
-		private void MyFilesListBoxDragDrop(object sender, System.EventArgs e)
+		private void MyFilesListBoxDoubleClick(object sender, System.EventArgs e)
 		{
 			// if an item was selected, fire the double clicked event
 			if (myFilesListBox.SelectedItem != null && FileDoubleClicked != null)

@@ -44,7 +44,7 @@ namespace MeldeNex.InfWorkshop.DirectoryControls
 			{
 				// The value must look like "*.ext", because the text after the leading "*" is what
 				// gets matched and appended later. A null value throws here.
-				if (!value.ToString(CultureInfo.CurrentCulture).StartsWith("*."))
+				if (!value.StartsWith("*."))
 					throw new Exception("Extension must be in the form *.ext");
 				
 				myDefaultFileExtension = value;
